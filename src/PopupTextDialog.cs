@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+using DortaTix;
+using UnityEngine.UI;
+
+namespace CommandoX
+{
+    [AddComponentMenu("CommandoX/GUI/HUD/Popup Text Dialog")]
+    public class PopupTextDialog : MonoBehaviour
+    {
+        [SerializeField]
+        private Dialog _dialog;
+        [SerializeField]
+        private Text _titleText;
+        [SerializeField]
+        private Text _contentText;
+
+        private Action _onDialogClose;
+
+        public Dialog Dialog { get { return _dialog; } }
+
+        /// <summary>
+        /// A second call before the dialog closes replaces the pending callback.
+        /// </summary>
+        public void ShowDialog(string title, string content, Action onDialogClose = null)
+        {
+            _titleText.text = title;
+            _contentText.text = content;
+            _onDialogClose = onDialogClose;
+
+            // Listens only while the dialog is open, and OnDialogClose removes the listener again.
+            Dialog.event_OnClose.AddListener(OnDialogClose);
+            Dialog.OpenDialog();
+        }
+
+        private void OnDialogClose()
+        {
+            // The callback is cleared before the listener is removed, so it runs at most once per
+            // ShowDialog.
+            if (_onDialogClose != null)
+            {
+                _onDialogClose();
+                _onDialogClose = null;
+            }
+
+            Dialog.event_OnClose.RemoveListener(OnDialogClose);
+        }
+    }
+}
