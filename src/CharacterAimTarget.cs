@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using CoverShooter;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace CommandoX
 {

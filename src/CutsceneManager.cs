@@ -39,7 +39,7 @@ namespace CommandoX
 			// The timer restarts only after the sweep, so cutscene time doesn't count against the
 			// level.
 			Level.ActiveLevel.ResetLevelTimer();
-			_cameraController.SetCameraToCharacter(false, false);
+			_cameraController.SetCameraToCharacter(false, (CameraController.CharacterCameraType)DortaTix.Singleton<SavegameManager>.Instance.userData.playerData.activeCameraType);
 			DortaTix.Singleton<HUDGeneralFunctions>.Instance.RunningPanel.ShowHUDPanel(true);
 		}
 		#endregion

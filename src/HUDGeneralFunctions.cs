@@ -77,7 +77,7 @@ namespace CommandoX
 		{
 			ADsManager.Instance.ShowRewardedVideo(result =>
 			{
-				if (result == ADShowResult.Completed)
+				if (result == ADShowResult.Finished)
 				{
 					GameStateUI.Instance.SetActiveGameState(GameStateUI.State.Running);
 					TimeManager.Instance.ResumeGame();
@@ -239,11 +239,11 @@ namespace CommandoX
 			_bottomPopupHideCallback = hideCallback;
 			if (hideHUD == false)
 			{
-				RunningPanel.ShowHUDAndDialogPanel();
+				RunningPanel.ShowHUDAndDialogPanel(true);
 			}
 			else
 			{
-				RunningPanel.ShowDialogPanel();
+				RunningPanel.ShowDialogPanel(true);
 			}
 			// The hide handler restores the HUD panel before the caller's callback runs.
 			BottomPopupText.ShowPopup(text, blockRaycast, OnHideBottomPopupText);
@@ -256,7 +256,7 @@ namespace CommandoX
 
 		private void OnHideBottomPopupText()
 		{
-			RunningPanel.ShowHUDPanel();
+			RunningPanel.ShowHUDPanel(true);
 			if (_bottomPopupHideCallback != null)
 			{
 				_bottomPopupHideCallback();

@@ -120,7 +120,7 @@ namespace CommandoX
 		public void ClickLevel(int level)
 		{
 			if(SavegameManager.Instance.userData.missionSelectionData.environments[_currentDisplayEnvironment].levels[level].lockStatus
-				!= MagicValues.Enum_LevelLockStatus.Locked)
+				!= LevelSelectButton.ButtonStatus.Locked)
 			{
 				SetActiveLevel(level);
 			}

@@ -134,7 +134,7 @@ namespace CommandoX
             }
 
             yield return null;
-            cameraManager.SetCameraToCharacter();
+            cameraManager.SetCameraToCharacter(false, (CameraController.CharacterCameraType)DortaTix.Singleton<SavegameManager>.Instance.userData.playerData.activeCameraType);
 
             DortaTix.Singleton<HUDGeneralFunctions>.Instance.RunningPanel.ShowHUDPanel(true);
             
@@ -287,7 +287,7 @@ namespace CommandoX
             yield return StartCoroutine(ShowBottomPopupText(
                 "Interactable objects are marked with the blue glow. Move to the target and open the gate.", 0f, true
                 ));
-            cameraManager.SetCameraToCharacter();
+            cameraManager.SetCameraToCharacter(false, (CameraController.CharacterCameraType)DortaTix.Singleton<SavegameManager>.Instance.userData.playerData.activeCameraType);
 
             inputController.EnableInput();
             inputController.ResetInput();
@@ -311,7 +311,7 @@ namespace CommandoX
                 "Over there is real enemy, the closer they get to you the more damage they do."
                 , 0f, true
             ));
-            cameraManager.SetCameraToCharacter();
+            cameraManager.SetCameraToCharacter(false, (CameraController.CharacterCameraType)DortaTix.Singleton<SavegameManager>.Instance.userData.playerData.activeCameraType);
 
             yield return new WaitForSeconds(0.5f);
             
@@ -380,7 +380,7 @@ namespace CommandoX
                 "Some objects in the environment can be exploded. Shoot the barrel to open the way."
                 , 0f, true
             ));
-            cameraManager.SetCameraToCharacter();
+            cameraManager.SetCameraToCharacter(false, (CameraController.CharacterCameraType)DortaTix.Singleton<SavegameManager>.Instance.userData.playerData.activeCameraType);
 
             barrel.IsTakingDamage = true;
 
@@ -402,7 +402,7 @@ namespace CommandoX
                 , 0f, true
             ));
 
-            cameraManager.SetCameraToCharacter();
+            cameraManager.SetCameraToCharacter(false, (CameraController.CharacterCameraType)DortaTix.Singleton<SavegameManager>.Instance.userData.playerData.activeCameraType);
 
             // Waits until the cash box object is destroyed, the same way as the barrel.
             while (cashBox)

@@ -18,7 +18,7 @@ namespace CommandoX
                     Singleton<GameData>.Instance.Salary += Singleton<SavegameManager>.Instance.userData.storePanelData.watchADBonus;
                     // watchADTimeReset is in seconds; 10,000,000 ticks make one second, so 60
                     // gives a 60-second cooldown.
-                    Singleton<SavegameManager>.Instance.userData.playerData.storeNextWatchADTimeTicks = System.DateTime.Now.Ticks + Singleton<SavegameManager>.Instance.userData.storePanelData.watchADTimeReset * 10000000;
+                    Singleton<SavegameManager>.Instance.userData.playerData.storeNextWatchADTimeTicks = System.DateTime.Now.Ticks + Singleton<SavegameManager>.Instance.userData.storePanelData.watchADTimeReset * System.TimeSpan.TicksPerSecond;
                 }
                 else if (result == ADShowResult.Skipped)
                 {

@@ -1,0 +1,66 @@
+// The start: does Unity's part for the first two scenes and no more. It registers "Splash" and
+// "Main" with the stand-in engine, loads "Splash", steps frames until "Main" has run a second and
+// prints what the screen shows (the active Texts).
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace CommandoX.Start
+{
+    public static class Scenes
+    {
+        /// <summary>Registers the scenes "Splash" and "Main" as the build settings list them.</summary>
+        public static void Register()
+        {
+            Engine.RegisterScene("Splash", () => new GameObject("Splash").AddComponent<Splash>());
+            Engine.RegisterScene("Main", () => BuildMain());
+        }
+
+        /// <summary>
+        /// The Main scene's game-wide managers, holding the game data (Data/UserData.json), and the
+        /// home menu bar with the season and level banner. Returns the managers' object.
+        /// </summary>
+        public static GameObject BuildMain()
+        {
+            var managers = new GameObject("Managers");
+            var savegame = managers.AddComponent<SavegameManager>();
+            string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "UserData.json"));
+            JsonUtility.FromJsonOverwrite(json, savegame);
+            Inspector.Set(savegame, "_dontDestroyOnLoad", true);
+            Inspector.Set(managers.AddComponent<GameData>(), "_dontDestroyOnLoad", true);
+            Inspector.Set(managers.AddComponent<Settings>(), "_dontDestroyOnLoad", true);
+            Inspector.Set(managers.AddComponent<BackButtonManager>(), "_dontDestroyOnLoad", true);
+
+            var home = new GameObject("Home", typeof(RectTransform));
+            Inspector.Fill(home.AddComponent<MenuBar>());
+            var topMenu = Inspector.Set(Inspector.Fill(home.AddComponent<MultiPanel>()), "_mPanels", new MPanel[0]);
+            Inspector.Fill(Inspector.Set(home.AddComponent<SmallLevelImage>(), "_topMenuMultiPanel", topMenu));
+            return managers;
+        }
+    }
+
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "savedata");
+            Scenes.Register();
+            Engine.LoadScene("Splash");
+            while (SceneManager.GetActiveScene().name != "Main")
+            {
+                Engine.Step();
+            }
+            Engine.Run(1f);
+            Engine.SendApplicationFocus(false);
+
+            Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
+            Console.WriteLine("First run setup done: " + (PlayerPrefs.GetInt("FirstRun") != 0) + ", quality level " + PlayerPrefs.GetInt("QualityLevel"));
+            foreach (string text in Engine.ActiveTexts())
+            {
+                Console.WriteLine(text);
+            }
+        }
+    }
+}
