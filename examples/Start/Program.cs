@@ -29,15 +29,51 @@ namespace CommandoX.Start
             string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "UserData.json"));
             JsonUtility.FromJsonOverwrite(json, savegame);
             Inspector.Set(savegame, "_dontDestroyOnLoad", true);
-            Inspector.Set(managers.AddComponent<GameData>(), "_dontDestroyOnLoad", true);
-            Inspector.Set(managers.AddComponent<Settings>(), "_dontDestroyOnLoad", true);
-            Inspector.Set(managers.AddComponent<BackButtonManager>(), "_dontDestroyOnLoad", true);
+            Keep(managers.AddComponent<GameData>());
+            Keep(managers.AddComponent<Settings>());
+            Keep(managers.AddComponent<BackButtonManager>());
+            Keep(managers.AddComponent<LevelStartData>());
+            Keep(managers.AddComponent<ExtraBuildSettings>());
+            Keep(managers.AddComponent<ComboManager>());
+            Keep(managers.AddComponent<DailyRewardManager>());
+            Keep(managers.AddComponent<WatchADForCash>());
+            Keep(Inspector.Fill(managers.AddComponent<SpriteManager>()));
+            var colors = Keep(managers.AddComponent<ColorManager>());
+            Inspector.Set(colors, "_normalObjectiveColor", Color.white);
+            Inspector.Set(colors, "_completeObjectiveColor", Color.green);
+            managers.AddComponent<ADsManager>();
+            managers.AddComponent<IAPManager>();
+
+            var dialogs = Keep(new GameObject("DialogCanvas", typeof(RectTransform)).AddComponent<DialogCanvas>());
+            Inspector.Set(dialogs, "_popupTextDialog", Dialog<PopupTextDialog>(dialogs.transform));
+            Inspector.Set(dialogs, "_rateDialog", Dialog<RateDialog>(dialogs.transform));
+            Inspector.Fill(dialogs).gameObject.transform.GetChild(2).gameObject.SetActive(false);
 
             var home = new GameObject("Home", typeof(RectTransform));
             Inspector.Fill(home.AddComponent<MenuBar>());
             var topMenu = Inspector.Set(Inspector.Fill(home.AddComponent<MultiPanel>()), "_mPanels", new MPanel[0]);
             Inspector.Fill(Inspector.Set(home.AddComponent<SmallLevelImage>(), "_topMenuMultiPanel", topMenu));
             return managers;
+        }
+
+        /// <summary>
+        /// A closed dialog as the scenes hold them: the script and its Dialog on one object, its
+        /// other references filled with children.
+        /// </summary>
+        public static T Dialog<T>(Transform parent) where T : Component
+        {
+            var dialog = new GameObject(typeof(T).Name, typeof(RectTransform));
+            dialog.transform.SetParent(parent, false);
+            var script = dialog.AddComponent<T>();
+            Inspector.Set(script, "_dialog", dialog.GetComponent<DortaTix.Dialog>() ?? dialog.AddComponent<DortaTix.Dialog>());
+            dialog.SetActive(false);
+            return Inspector.Fill(script);
+        }
+
+        /// <summary>Marks a game-wide manager to live on across scene loads.</summary>
+        private static T Keep<T>(T manager) where T : Component
+        {
+            return Inspector.Set(manager, "_dontDestroyOnLoad", true);
         }
     }
 

@@ -31,6 +31,7 @@ namespace CommandoX.Tests
         public void Dispose()
         {
             Engine.Reset();
+            IAPManager.TestPurchasesSucceed = false;
             if (Directory.Exists(SaveFolder))
             {
                 Directory.Delete(SaveFolder, true);
