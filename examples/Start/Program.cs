@@ -82,6 +82,8 @@ namespace CommandoX.Start
         public static void Main(string[] args)
         {
             Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "savedata");
+            bool firstRun = !File.Exists(Path.Combine(Application.persistentDataPath, "Savegame0"));
+            Console.WriteLine(firstRun ? "First run: no save yet" : "Save found: settings and progress reused");
             Scenes.Register();
             Engine.LoadScene("Splash");
             while (SceneManager.GetActiveScene().name != "Main")
@@ -92,7 +94,7 @@ namespace CommandoX.Start
             Engine.SendApplicationFocus(false);
 
             Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
-            Console.WriteLine("First run setup done: " + (PlayerPrefs.GetInt("FirstRun") != 0) + ", quality level " + PlayerPrefs.GetInt("QualityLevel"));
+            Console.WriteLine("Quality level " + PlayerPrefs.GetInt("QualityLevel") + ", screen " + Screen.width + "x" + Screen.height);
             foreach (string text in Engine.ActiveTexts())
             {
                 Console.WriteLine(text);
