@@ -140,6 +140,54 @@ namespace CommandoX.Tests
             Assert.Empty(Engine.Exceptions);
         }
 
+        [Fact]
+        public void SkinsShowAndALockedSkinIsBoughtAndAnOwnedOneSelected()
+        {
+            BuildGears();
+            _gears.RightButtonClick();
+            Engine.Run(1f);
+            SkinButton[] buttons = (SkinButton[])Inspector.Get(_skins, "_skinButtons");
+            Assert.Equal(2, _skins.GetComponentsInChildren<SkinButton>().Length);
+            Assert.Equal(new[] { "Desert Ranger", "3", 5000.ToString("#,#") }, Shown(buttons[1]));
+            Assert.True(buttons[1].IsLocked);
+            Assert.False(buttons[0].IsLocked);
+            Assert.True(buttons[0].IsSelected);
+
+            SavegameManager.Instance.userData.missionSelectionData.environments[0].levels[0].objectivesCompleted = new[] { true, true, true };
+            GameData.Instance.Salary = 5000;
+            buttons[1].GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(0, GameData.Instance.Salary, 2);
+            Assert.Equal(1, SavegameManager.Instance.userData.skinsData.activeSkin);
+            Assert.False(buttons[1].IsLocked);
+            Assert.True(buttons[1].IsSelected);
+            Assert.False(buttons[0].IsSelected);
+
+            buttons[0].GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(0, SavegameManager.Instance.userData.skinsData.activeSkin);
+            Assert.True(buttons[0].IsSelected);
+            Assert.Equal(0, GameData.Instance.Salary, 2);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void LockedSkinIsRefusedForTooFewStarsThenTooLittleCash()
+        {
+            BuildGears();
+            _gears.RightButtonClick();
+            Engine.Run(1f);
+            GameData.Instance.Salary = 4999;
+            _skins.OnSkinButtonClick(1);
+            Assert.Contains("You need more stars to purchase this skin", Engine.ActiveTexts());
+
+            SavegameManager.Instance.userData.missionSelectionData.environments[0].levels[0].objectivesCompleted = new[] { true, true, true };
+            _skins.OnSkinButtonClick(1);
+            Assert.Contains("You don't have enough cash to purchase this skin", Engine.ActiveTexts());
+            Assert.Equal(4999, GameData.Instance.Salary, 2);
+            Assert.True(SavegameManager.Instance.userData.skinsData.skins[1].locked);
+            Assert.Equal(0, SavegameManager.Instance.userData.skinsData.activeSkin);
+            Assert.Empty(Engine.Exceptions);
+        }
+
         /// <summary>The Main scene with its gears panel: weapons page, skins page and title bar.</summary>
         private void BuildGears()
         {
