@@ -119,7 +119,6 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(type, true);
             component._gameObject = this;
-            component.name = name;
             _components.Add(component);
             Engine.OnComponentAdded(component);
             return component;

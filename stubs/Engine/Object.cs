@@ -11,7 +11,7 @@ namespace UnityEngine
         internal bool _destroyed;
         internal bool _destroyQueued;
 
-        public string name { get; set; }
+        public virtual string name { get; set; }
 
         public static implicit operator bool(Object exists)
         {
@@ -112,6 +112,19 @@ namespace UnityEngine
         internal bool _started;
 
         public GameObject gameObject => _gameObject;
+
+        public override string name
+        {
+            get => _gameObject != null ? _gameObject.name : base.name;
+            set
+            {
+                if (_gameObject != null)
+                {
+                    _gameObject.name = value;
+                }
+                base.name = value;
+            }
+        }
 
         public Transform transform => _gameObject.transform;
 
