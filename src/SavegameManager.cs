@@ -77,7 +77,7 @@ namespace CommandoX
                 {
                     BinaryFormatter binaryFormatter = new BinaryFormatter();
                     binaryFormatter.Binder = new SavegameBinder();
-                    Stream openFileStream = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+                    using Stream openFileStream = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
                     userData.playerData = (PlayerData) binaryFormatter.Deserialize(openFileStream);
                     openFileStream.Close();
                 }
