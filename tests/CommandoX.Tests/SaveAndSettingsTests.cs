@@ -99,5 +99,71 @@ namespace CommandoX.Tests
             Assert.Equal(300f, GameData.Instance.Salary);
             Assert.Empty(Engine.Exceptions);
         }
+    
+        private static Toggle[] StartWithQualityOption()
+        {
+            var toggles = new Toggle[4];
+            Engine.Build(() =>
+            {
+                Scenes.BuildMain();
+                var option = new GameObject("QualityLevelOption").AddComponent<QualityLevelOption>();
+                for (int i = 0; i < toggles.Length; i++)
+                {
+                    int level = 2 + i;
+                    toggles[i] = new GameObject("Toggle" + i).AddComponent<Toggle>();
+                    toggles[i].onValueChanged.AddListener(on => { if (on) option.SetQualityLevel(level); });
+                }
+                Inspector.Set(option, "_qualityLevelToggle", toggles);
+            });
+            Engine.Step();
+            return toggles;
+        }
+
+        [Fact]
+        public void FirstRunStoresDeviceDefaultsAndAChosenLevelIsAppliedOnTheNextStart()
+        {
+            SystemInfo.deviceType = DeviceType.Handheld;
+            SystemInfo.systemMemorySize = 3500;
+            Screen.resolutions = new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 2400, height = 1080 } };
+            Toggle[] toggles = StartWithQualityOption();
+            Assert.Equal(3, QualitySettings.GetQualityLevel());
+            Assert.Equal((2400, 1080), (Screen.width, Screen.height));
+            Assert.Equal(new[] { false, true, false, false }, Array.ConvertAll(toggles, t => t.isOn));
+
+            toggles[3].isOn = true;
+            Assert.Equal(5, QualitySettings.GetQualityLevel());
+            Restart();
+            SystemInfo.systemMemorySize = 1024;
+            Screen.resolutions = new Resolution[0];
+            PlayerPrefs.SetInt("ScreenResolutionLevel", 0);
+            toggles = StartWithQualityOption();
+            Assert.Equal(5, QualitySettings.GetQualityLevel());
+            Assert.Equal((1440, 648), (Screen.width, Screen.height));
+            Assert.True(toggles[3].isOn);
+            Restart();
+            PlayerPrefs.SetInt("QualityLevel", 0);
+            Assert.True(StartWithQualityOption()[0].isOn);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(DeviceType.Handheld, 4097, 0, 4, 1280)]
+        [InlineData(DeviceType.Handheld, 2048, 0, 2, 1024)]
+        [InlineData(DeviceType.Desktop, 0, 1025, 5, 1280)]
+        [InlineData(DeviceType.Desktop, 0, 513, 4, 1280)]
+        [InlineData(DeviceType.Desktop, 0, 257, 3, 1280)]
+        [InlineData(DeviceType.Desktop, 0, 256, 2, 1280)]
+        public void FirstRunQualityAndResolutionFollowTheDevice(DeviceType type, int memory, int graphics, int quality, int width)
+        {
+            SystemInfo.deviceType = type;
+            SystemInfo.systemMemorySize = memory;
+            SystemInfo.graphicsMemorySize = graphics;
+            Screen.width = 1280;
+            Screen.height = 720;
+            Toggle[] toggles = StartWithQualityOption();
+            Assert.Equal(quality, QualitySettings.GetQualityLevel());
+            Assert.Equal((width, width * 9 / 16), (Screen.width, Screen.height));
+            Assert.True(toggles[quality - 2].isOn);
+        }
     }
 }
