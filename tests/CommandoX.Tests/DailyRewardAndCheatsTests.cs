@@ -1,0 +1,120 @@
+using System;
+using System.Reflection;
+using CommandoX.Start;
+using DortaTix;
+using UnityEngine;
+using Xunit;
+
+namespace CommandoX.Tests
+{
+    public class DailyRewardAndCheatsTests : EngineTest
+    {
+        private readonly DailyRewardButton[] _tiles = new DailyRewardButton[5];
+        private Dialog _dialog;
+        private HomeDailyRewardButton _home;
+
+        /// <summary>Main with the home daily-reward button and dialog; the save's reward day began the given days ago.</summary>
+        private PlayerData StartHome(int day, double daysAgo, bool firstLoad = true)
+        {
+            typeof(HomeDailyRewardButton).GetField("_firstLoad", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, firstLoad);
+            Engine.Build(() =>
+            {
+                Scenes.BuildMain();
+                var panel = new GameObject("DailyRewardDialog", typeof(RectTransform));
+                _dialog = panel.AddComponent<Dialog>();
+                for (int i = 0; i < 5; i++)
+                {
+                    int dayId = i + 1;
+                    _tiles[i] = Inspector.Fill(new GameObject("Day" + dayId, typeof(RectTransform)).AddComponent<DailyRewardButton>());
+                    _tiles[i].transform.SetParent(panel.transform, false);
+                    _tiles[i]._button.onClick.AddListener(() => _tiles[dayId - 1].Click(dayId));
+                }
+                Inspector.Set(panel.AddComponent<DailyRewardPanel>(), "_dailyRewardButtons", _tiles);
+                panel.SetActive(false);
+                _home = Inspector.Set(new GameObject("DailyRewardButton").AddComponent<HomeDailyRewardButton>(), "_dailyRewardDialog", _dialog);
+            });
+            PlayerData data = SavegameManager.Instance.userData.playerData;
+            data.dailyRewardActiveDay = day;
+            data.dailyRewardStartTimeTicks = DateTime.Now.Ticks - (long)(daysAgo * TimeSpan.TicksPerDay);
+            Engine.Step();
+            return data;
+        }
+
+        /// <summary>Each tile as shown: H today, C today collected, D earlier day, N later day.</summary>
+        private string Tiles()
+        {
+            return string.Concat(Array.ConvertAll(_tiles, t => t._button.interactable ? (t._highlightObject.activeSelf ? 'H' : '?')
+                : t._highlightDiabledObject.activeSelf ? (t._highlightObject.activeSelf ? 'C' : '?')
+                : t._disabledObject.activeSelf ? 'D' : t._highlightObject.activeSelf ? '?' : 'N'));
+        }
+
+        [Fact]
+        public void TodaysTileOpensOnTheFirstHomeLoadAndPaysOnce()
+        {
+            PlayerData data = StartHome(1, 1.5);
+            Engine.Run(2.9f);
+            Assert.False(_dialog.gameObject.activeSelf);
+            Engine.Run(0.3f);
+            Assert.True(_dialog.gameObject.activeSelf);
+            Assert.Equal(2, data.dailyRewardActiveDay);
+            Assert.Equal("HNNNN", Tiles());
+            Assert.Equal(new[] { "500", "1,000", "2,000", "5,000", "Rifle", "Assault Rifle" }, Engine.ActiveTexts().FindAll(t => t != "").ToArray()[^6..]);
+
+            _tiles[0]._button.onClick.Invoke();
+            _tiles[0].Click(1);
+            Assert.Equal(500f, GameData.Instance.Salary);
+            Assert.Equal("CNNNN", Tiles());
+            _dialog.CloseDialog();
+            _home.Click();
+            Assert.True(_dialog.gameObject.activeSelf);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(0, 0.0, 0, 1, 0, 0)]
+        [InlineData(1, 0.5, 0, 1, 0, 0)]
+        [InlineData(3, 3.5, 0, 4, 0, 3)]
+        [InlineData(3, 5.0, 0, 2, 0, 1)]
+        [InlineData(5, 5.5, 0, 6, 0, 5)]
+        [InlineData(5, 7.0, 0, 2, 0, 1)]
+        [InlineData(6, 6.5, 1, 2, 2, 1)]
+        [InlineData(6, 6.5, 3, 2, 3, 1)]
+        public void RewardDayFollowsTheSavedStartTime(int day, double daysAgo, int weapon, int newDay, int newWeapon, int daysSinceStart)
+        {
+            Engine.Build(() => Scenes.BuildMain());
+            PlayerData data = SavegameManager.Instance.userData.playerData;
+            data.dailyRewardActiveDay = day;
+            data.dailyRewardStartTimeTicks = DateTime.Now.Ticks - (long)(daysAgo * TimeSpan.TicksPerDay);
+            data.dailyRewardDay5WeaponId = weapon;
+            data.todaysRewardCollected = true;
+            Engine.Step();
+            Assert.Equal((newDay, newWeapon), (data.dailyRewardActiveDay, data.dailyRewardDay5WeaponId));
+            Assert.Equal(newDay == day, data.todaysRewardCollected);
+            Assert.Equal(daysSinceStart, (DateTime.Now.Ticks - data.dailyRewardStartTimeTicks) / TimeSpan.TicksPerDay);
+        }
+
+        [Fact]
+        public void DayFiveTilePaysItsWeaponAndOtherTilesOnlyRedraw()
+        {
+            var sprite = new Sprite();
+            PlayerData data = StartHome(5, 5.5, false);
+            data.dailyRewardDay5WeaponId = 1;
+            SavegameManager.Instance.userData.weaponData.weapons[2].sprite = sprite;
+            Engine.Run(3.5f);
+            Assert.False(_dialog.gameObject.activeSelf);
+            _home.Click();
+            Engine.Step();
+            Assert.Equal("DDDDH", Tiles());
+            Assert.Contains("Shotgun", Engine.ActiveTexts());
+            Assert.Same(sprite, ((UnityEngine.UI.Image)Inspector.Get(_tiles[4], "_weaponImage")).sprite);
+
+            _tiles[2].Click(3);
+            Assert.True(SavegameManager.Instance.userData.weaponData.weapons[2].locked);
+            _tiles[4]._button.onClick.Invoke();
+            Assert.False(SavegameManager.Instance.userData.weaponData.weapons[2].locked);
+            Assert.Equal(0f, GameData.Instance.Salary);
+            Assert.Equal("DDDDC", Tiles());
+            Assert.Empty(Engine.Exceptions);
+        }
+    }
+}
