@@ -116,5 +116,140 @@ namespace CommandoX.Tests
             Assert.Equal("DDDDC", Tiles());
             Assert.Empty(Engine.Exceptions);
         }
+    
+        private static CheatsManager StartCheats(out CoverShooter.CharacterHealth player)
+        {
+            GameObject canvas = Engine.Prefab("CheatsCanvas", root => root.AddComponent<Canvas>());
+            CheatsManager cheats = null;
+            CoverShooter.CharacterHealth health = null;
+            Engine.Build(() =>
+            {
+                Scenes.BuildMain();
+                cheats = Inspector.Set(new GameObject("Cheats").AddComponent<CheatsManager>(), "_cheatsCanvasPrefab", canvas);
+                health = new GameObject("Player") { tag = "Player" }.AddComponent<CoverShooter.CharacterHealth>();
+            });
+            Engine.Step();
+            player = health;
+            return cheats;
+        }
+
+        private static void Tap(CheatsManager cheats, int times)
+        {
+            for (int i = 0; i < times; i++)
+            {
+                cheats.OpenCheatsPanel();
+            }
+        }
+
+        [Fact]
+        public void SixteenTapsOpenTheCheatCanvasWhoseCodeAddsSalary()
+        {
+            CheatsManager cheats = StartCheats(out _);
+            Tap(cheats, 15);
+            Assert.Empty(UnityEngine.Object.FindObjectsOfType<Canvas>());
+            Tap(cheats, 1);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<Canvas>());
+            CheatsManager.Instance.ApplyCheat("add10k");
+            Assert.Equal(10000f, GameData.Instance.Salary);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void CheatCountStartsAgainAndCodesMatchInAnyCase()
+        {
+            CheatsManager cheats = StartCheats(out CoverShooter.CharacterHealth player);
+            Tap(cheats, 31);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<Canvas>());
+            Tap(cheats, 1);
+            Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<Canvas>().Length);
+
+            cheats.ApplyCheat("ADD1LAKH");
+            cheats.ApplyCheat("add10");
+            Assert.Equal(100000f, GameData.Instance.Salary);
+            cheats.ApplyCheat("PlayerImmortal");
+            player.Deal(30);
+            Assert.Equal(100f, player.Health);
+            cheats.ApplyCheat("playerimmortal");
+            player.Deal(30);
+            Assert.Equal(70f, player.Health);
+            UnityEngine.Object.Destroy(player.gameObject);
+            Engine.Step();
+            cheats.ApplyCheat("playerimmortal");
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void MapCaptureWritesTheShotWithCameraAndCanvasesHiddenForThatFrame()
+        {
+            string workingFolder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = SaveFolder;
+            try
+            {
+                GameObject main = null, canvas = null;
+                Engine.RegisterScene("Level01", () =>
+                {
+                    main = new GameObject("Main Camera") { tag = "MainCamera" };
+                    main.AddComponent<Camera>();
+                    canvas = new GameObject("HUD").AddComponent<Canvas>().gameObject;
+                    var map = new GameObject("MapCamera").AddComponent<Camera>();
+                    map.orthographicSize = 50;
+                    map.transform.position = new Vector3(10, 80, -20);
+                    map.gameObject.AddComponent<MapCapture>();
+                });
+                Engine.LoadScene("Level01");
+                Engine.Step();
+                Input.SetKeyDown(KeyCode.Alpha2);
+                Engine.Step();
+                Assert.False(main.activeSelf || canvas.activeSelf);
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(SaveFolder, "Map", "Level01____X10_Z-20_Size50.png")));
+                Engine.Step();
+                Assert.True(main.activeSelf && canvas.activeSelf);
+                Assert.Empty(Engine.Exceptions);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingFolder;
+            }
+        }
+
+        [Fact]
+        public void TestScriptsPopTheClickedPointLogTheirEventsAndOpenTheRateDialogOnR()
+        {
+            Test2 test2 = null;
+            GameObject prefab = Engine.Prefab("PopUpText", root => root.AddComponent<PopUpText>().gameObject.AddComponent<PoolObject>());
+            Engine.Build(() => Scenes.BuildMain());
+            Engine.Step();
+            Engine.Build(() =>
+            {
+                var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
+                var panel = new GameObject("PopUpTextPanel", typeof(RectTransform)).AddComponent<PopUpTextPanel>();
+                Inspector.Set(panel, "_mainCamera", camera);
+                Inspector.Set(Inspector.Get(panel, "_popupTextPool"), "_prefab", prefab.GetComponent<PoolObject>());
+                new GameObject("Test").AddComponent<Test>();
+                test2 = new GameObject("Test2").AddComponent<Test2>();
+                new GameObject("Test3").AddComponent<Test3>();
+            });
+            Engine.Step();
+            Input.mousePosition = new Vector3(1200, 300);
+            Input.SetMouseButtonDown(0);
+            Engine.Step();
+            PopUpText popup = Assert.Single(UnityEngine.Object.FindObjectsOfType<PopUpText>());
+            Assert.Equal("5100", popup.GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(1200f, popup.transform.position.x, 2);
+            Assert.Equal(300f, popup.transform.position.y, 2);
+
+            var log = new System.IO.StringWriter { NewLine = "\n" };
+            System.IO.TextWriter console = Console.Out;
+            Console.SetOut(log);
+            test2.PrintEvent("Jump");
+            test2.TestFunction2();
+            Console.SetOut(console);
+            Assert.Equal("PrintEvent: Jump called at: " + Time.time + "\nTest function called!\n", log.ToString());
+
+            Input.SetKeyDown(KeyCode.R);
+            Engine.Step();
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<RateDialog>());
+            Assert.Empty(Engine.Exceptions);
+        }
     }
 }
