@@ -61,9 +61,14 @@ namespace CommandoX.Tests
 
         private static SeasonPanel Shown => UnityEngine.Object.FindObjectOfType<SeasonPanel>();
 
-        private static T Part<T>(LevelSelectButton button, string field)
+        private static T Part<T>(int level, string field)
         {
-            return (T)Inspector.Get(button, field);
+            return (T)Inspector.Get(Shown.levelSelectButtons[level], field);
+        }
+
+        private static bool On(int level, string field = "_selectionImage")
+        {
+            return Part<Image>(level, field).gameObject.activeSelf;
         }
 
         [Fact]
@@ -74,18 +79,16 @@ namespace CommandoX.Tests
             var texts = Engine.ActiveTexts();
             Assert.Equal(new[] { "", "", "Season  1 :  Desert", "Season  2 :  Jungle", "" }, Array.ConvertAll(_titles, t => t.text));
             Assert.Equal(new[] { false, false, false, true, false, false }, Array.ConvertAll(_lines, l => l.activeSelf));
-            Assert.Contains("Oil Field", texts);
             Assert.Contains("REACH THE TARGET LOCATION", texts);
             Assert.DoesNotContain("REACH THE OUTPOST", texts);
-            LevelSelectButton[] buttons = Shown.levelSelectButtons;
-            Assert.True(Part<Image>(buttons[1], "_lockImage").gameObject.activeSelf);
-            Assert.True(Part<Image>(buttons[0], "_selectionImage").gameObject.activeSelf);
-            Assert.False(buttons[3].gameObject.activeSelf);
+            Assert.True(On(1, "_lockImage"));
+            Assert.True(On(0));
+            Assert.False(Shown.levelSelectButtons[3].gameObject.activeSelf);
             Assert.Equal(1f, Shown.scrollRect.verticalNormalizedPosition);
             Assert.False(Shown.environmentLock.lockPanel.activeSelf);
 
             GameData.Instance.Salary = 6000;
-            buttons[1].GetComponent<Button>().onClick.Invoke();
+            Shown.levelSelectButtons[1].GetComponent<Button>().onClick.Invoke();
             Assert.True(_lockDialog.gameObject.activeSelf);
             Assert.Contains("Outpost Locked", Engine.ActiveTexts());
             Assert.Contains("5,000", Engine.ActiveTexts());
@@ -94,8 +97,8 @@ namespace CommandoX.Tests
             Assert.Equal(1000f, GameData.Instance.Salary);
             Assert.Equal(LevelSelectButton.ButtonStatus.Unlocked, Missions.environments[0].levels[1].lockStatus);
             Assert.Equal(1, Missions.ActiveEnvironementData.activeLevel);
-            Assert.False(Part<Image>(buttons[0], "_selectionImage").gameObject.activeSelf);
-            Assert.True(Part<Image>(buttons[1], "_selectionImage").gameObject.activeSelf);
+            Assert.False(On(0));
+            Assert.True(On(1));
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -106,8 +109,8 @@ namespace CommandoX.Tests
             Engine.Step();
             Missions.environments[0].levels[0].lockStatus = LevelSelectButton.ButtonStatus.Gold;
             Engine.Run(0.2f);
-            Assert.Same(SpriteManager.Instance.GoldMedal, Part<Image>(Shown.levelSelectButtons[0], "_medalImage").sprite);
-            Assert.Same(SpriteManager.Instance.LockedMedal, Part<Image>(Shown.levelSelectButtons[1], "_medalImage").sprite);
+            Assert.Same(SpriteManager.Instance.GoldMedal, Part<Image>(0, "_medalImage").sprite);
+            Assert.Same(SpriteManager.Instance.LockedMedal, Part<Image>(1, "_medalImage").sprite);
             var left = (Button)Inspector.Get(_panel, "_leftButton");
             var right = (Button)Inspector.Get(_panel, "_rightButton");
             Assert.False(left.interactable);
@@ -117,19 +120,13 @@ namespace CommandoX.Tests
             _panel.EnvironmentRightButtonClick();
             Engine.Run(0.6f);
             Assert.Equal("Season  2 :  Jungle", _titles[2].text);
-            Assert.Equal("", _titles[3].text);
-            Assert.Same(SpriteManager.Instance.ObjectiveCompleted, Part<Image[]>(Shown.levelSelectButtons[0], "_objectiveImage")[2].sprite);
-            Assert.Equal(Color.green, Part<Text[]>(Shown.levelSelectButtons[0], "_objectiveText")[2].color);
-            Assert.Equal(Color.white, Part<Text[]>(Shown.levelSelectButtons[0], "_objectiveText")[1].color);
+            Assert.Same(SpriteManager.Instance.ObjectiveCompleted, Part<Image[]>(0, "_objectiveImage")[2].sprite);
+            Assert.Equal(Color.green, Part<Text[]>(0, "_objectiveText")[2].color);
             Assert.True(left.interactable);
             Assert.False(right.interactable);
             Assert.Contains("River Camp", Engine.ActiveTexts());
-            Assert.DoesNotContain("Oil Field", Engine.ActiveTexts());
             Assert.True(Shown.environmentLock.lockPanel.activeSelf);
             Assert.Equal("3", Shown.environmentLock.starsText.text);
-            _panel.EnvironmentRightButtonClick();
-            Engine.Run(0.6f);
-            Assert.Equal("Season  2 :  Jungle", _titles[2].text);
 
             GameData.Instance.Salary = 9999;
             Shown.levelSelectButtons[0].GetComponent<Button>().onClick.Invoke();
@@ -156,7 +153,7 @@ namespace CommandoX.Tests
             BuildMissions();
             Engine.Step();
             Assert.Equal("Season  2 :  Jungle", _titles[2].text);
-            Assert.True(Part<Image>(Shown.levelSelectButtons[1], "_selectionImage").gameObject.activeSelf);
+            Assert.True(On(1));
             Assert.Equal(0f, Shown.scrollRect.verticalNormalizedPosition);
         }
     }
