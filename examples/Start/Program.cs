@@ -52,7 +52,10 @@ namespace CommandoX.Start
             var home = new GameObject("Home", typeof(RectTransform));
             Inspector.Fill(home.AddComponent<MenuBar>());
             var topMenu = Inspector.Set(Inspector.Fill(home.AddComponent<MultiPanel>()), "_mPanels", new MPanel[0]);
-            Inspector.Fill(Inspector.Set(home.AddComponent<SmallLevelImage>(), "_topMenuMultiPanel", topMenu));
+            var banner = new GameObject("LevelBanner", typeof(RectTransform));
+            banner.transform.SetParent(home.transform, false);
+            var levelImage = Inspector.Set(banner.AddComponent<SmallLevelImage>(), "_topMenuMultiPanel", topMenu);
+            Inspector.Fill(Inspector.Set(levelImage, "_rectTransform", banner.transform));
             return managers;
         }
 
