@@ -30,8 +30,7 @@ namespace CommandoX.Tests
                     panel.myPanel = Kid(_menu, "Panel");
                 }
                 Inspector.Set(_menu, "_mPanels", _panels);
-                _banner = (RectTransform)_menu.transform;
-                Inspector.Set(_menu.GetComponent<SmallLevelImage>(), "_rectTransform", _banner);
+                _banner = (RectTransform)UnityEngine.Object.FindObjectOfType<SmallLevelImage>().transform;
                 _options = Inspector.Fill(Kid(_menu, "Options").AddComponent<MenuOptionsButton>());
                 _dropdown = (RectTransform)Inspector.Get(_options, "_optionDropdownTransform");
                 Kid(_menu, "Quit").AddComponent<AppQuit>();
