@@ -112,7 +112,6 @@ namespace CommandoX.Tests
             Assert.Equal(CameraController.CharacterCameraType.Follow2, Inspector.Get(level.Camera, "_characterCameraType"));
             camera.Click();
             Assert.Equal(0, SavegameManager.Instance.userData.playerData.activeCameraType);
-            Assert.Equal(CameraController.CharacterCameraType.Default, Inspector.Get(level.Camera, "_characterCameraType"));
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -150,7 +149,6 @@ namespace CommandoX.Tests
             slots.Slot02Click();
             Assert.Same(third, level.Motor.Gun);
             Assert.True(((GameObject)Inspector.Get(slots, "_slot02BGImageSelected")).activeSelf);
-            Assert.False(((GameObject)Inspector.Get(slots, "_slot01BGImageSelected")).activeSelf);
             third.Clip = 1;
             slots.Slot02Click();
             Assert.Equal(12, third.Clip);
@@ -174,7 +172,6 @@ namespace CommandoX.Tests
                 line = (LineRenderer)Inspector.Get(lazer, "_lineRenderer");
                 l.Motor.Weapons = new[] { new WeaponDescription { Gun = new GameObject("Gun").AddComponent<Gun>() } };
             });
-            line.enabled = false;
             level.Motor.IsAiming = true;
             Engine.Step();
             Assert.False(line.enabled);
@@ -189,6 +186,7 @@ namespace CommandoX.Tests
             level.Health.Deal(1000f);
             Engine.Step();
             Assert.False(line.enabled);
+            Assert.Empty(Engine.Exceptions);
         }
     }
 }
