@@ -129,6 +129,7 @@ namespace UnityEngine
         public static void Step(float deltaTime = 1f / 60f)
         {
             Time.BeginFrame(deltaTime);
+            RunStarts();
             _fixedAccumulator += Time.deltaTime;
             while (_fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {
@@ -136,7 +137,6 @@ namespace UnityEngine
                 SendToAll("FixedUpdate", true);
                 StepTriggers();
             }
-            RunStarts();
             SendToAll("Update", true);
             TickCoroutines();
             SendToAll("LateUpdate", true);

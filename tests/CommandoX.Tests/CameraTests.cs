@@ -119,8 +119,6 @@ namespace CommandoX.Tests
                 nodes[0].camFieldOfView = 80f;
                 nodes[1].camFieldOfView = 20f;
                 Inspector.Set(nodes[0], "_moveEaseType", EasingEquations.EaseType.easeOutQuad);
-                // LevelScene holds the HUD timer on the HUD panel, which its idle countdown hides.
-                l.Hud.GetComponentInChildren<HUDTimer>().enabled = false;
             });
             SavegameManager.Instance.userData.playerData.activeCameraType = 1;
             var running = level.Hud.GetComponentInChildren<RunningPanel>();

@@ -135,7 +135,7 @@ namespace CommandoX.Tests
             {
                 weapon.sprite = new Sprite();
             }
-            SavegameManager.Instance.userData.playerData.slot2EquipedWeaponId = 2;
+            WeaponSlots.slot2EquipedWeaponId = 2;
             Engine.Step();
             Gun first = level.Motor.Weapons[0].Gun, third = level.Motor.Weapons[2].Gun;
             Assert.Same(weapons[0].sprite, ((Image)Inspector.Get(slots, "_slot01WeaponImage")).sprite);

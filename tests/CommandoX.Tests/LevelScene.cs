@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CommandoX.Start;
 using CoverShooter;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Zenject;
 
@@ -26,15 +27,19 @@ namespace CommandoX.Tests
         public InputController Input;
 
         /// <summary>
-        /// Loads Main, then the level scene "Level01" with the given number of checkpoints (10
+        /// Loads Main (unless it is loaded) and runs a frame, so the save loads, then the level scene "Level01" with the given number of checkpoints (10
         /// units apart along z). <paramref name="extra"/> adds the objects a test needs while the
         /// scene builds, before any Awake.
         /// </summary>
         public static LevelScene Load(int checkpoints = 2, Action<LevelScene> extra = null)
         {
             var scene = new LevelScene();
-            Scenes.Register();
-            Engine.LoadScene("Main");
+            if (SceneManager.GetActiveScene().name != "Main")
+            {
+                Scenes.Register();
+                Engine.LoadScene("Main");
+                Engine.Step();
+            }
             Engine.RegisterScene("Level01", () => scene.Build(checkpoints, extra));
             Engine.LoadScene("Level01");
             return scene;
@@ -91,7 +96,7 @@ namespace CommandoX.Tests
             var objectives = Inspector.Fill(hudPanel.AddComponent<HUDObjectivePanel>());
             Inspector.Set(objectives, "_objectivesText", Children<Text>(objectives, 3));
             Inspector.Set(objectives, "_objectivesImage", Children<Image>(objectives, 3));
-            Inspector.Fill(hudPanel.AddComponent<HUDTimer>());
+            Inspector.Fill(Children<HUDTimer>(hudPanel.transform, 1)[0]);
             Inspector.Fill(hudPanel.AddComponent<HUDLevelTime>());
             var dialogPanel = (GameObject)Inspector.Get(runningPanel, "_dialogPanel");
             var bottomPopup = Inspector.Fill(dialogPanel.AddComponent<BottomPopupText>());
@@ -99,7 +104,10 @@ namespace CommandoX.Tests
             var gameover = (GameObject)Inspector.Get(state, "_gameoverPanel");
             var fade = Inspector.Fill(gameover.AddComponent<GameoverScreenFade>());
             var content = (GameObject)Inspector.Get(fade, "_contentPanel");
-            var cash = Inspector.Fill(content.AddComponent<Gameover2XCash>());
+            var cash = Hud.AddComponent<Gameover2XCash>();
+            Inspector.Set(cash, "_missionOverEarnedCashText", Children<Text>(content.transform, 1)[0]);
+            Inspector.Set(cash, "_missionOverWatchADText", Children<Text>(content.transform, 1)[0]);
+            Inspector.Fill(Inspector.Set(cash, "_missionOverWatchADButton", Children<Button>(content.transform, 1)[0]));
             var hud = Hud.AddComponent<HUDGeneralFunctions>();
             Inspector.Set(hud, "_runningPanel", runningPanel);
             Inspector.Set(hud, "_bottomPopupText", bottomPopup);

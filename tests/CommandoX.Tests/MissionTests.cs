@@ -10,29 +10,14 @@ namespace CommandoX.Tests
 {
     public class MissionTests : EngineTest
     {
-        /// <summary>
-        /// From Main (the save loads) into Level01. Gameover2XCash goes on the HUD root: inside the
-        /// closed result screen its Start (the salary at the start) would not run before the result.
-        /// </summary>
+        /// <summary>From Main (the save loads, then <paramref name="progress"/> changes it) into Level01.</summary>
         internal static LevelScene Play(int checkpoints = 1, Action<LevelScene> extra = null, Action<MissionSelectionData> progress = null)
         {
             Start.Scenes.Register();
             Engine.LoadScene("Main");
             Engine.Step();
             progress?.Invoke(SavegameManager.Instance.userData.missionSelectionData);
-            LevelScene level = LevelScene.Load(checkpoints, s =>
-            {
-                var hud = s.Hud.GetComponent<HUDGeneralFunctions>();
-                var old = (Gameover2XCash)Inspector.Get(hud, "_gameover2XCash");
-                var cash = s.Hud.AddComponent<Gameover2XCash>();
-                foreach (string f in new[] { "_missionOverEarnedCashText", "_missionOverWatchADText", "_missionOverWatchADButton", "_missionOverWatchADButtonAnimator" })
-                {
-                    Inspector.Set(cash, f, Inspector.Get(old, f));
-                }
-                Inspector.Set(hud, "_gameover2XCash", cash);
-                UnityEngine.Object.Destroy(old);
-                extra?.Invoke(s);
-            });
+            LevelScene level = LevelScene.Load(checkpoints, extra);
             Engine.Run(0.5f);
             return level;
         }
