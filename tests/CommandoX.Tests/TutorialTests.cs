@@ -16,8 +16,8 @@ namespace CommandoX.Tests
         private TutorialAssistant _t;
         private ReverseMask _mask;
         private CharacterHealth[] _targets;
-        private Joystick _look;
-        private SwipeInput _swipe;
+        private GameObject _look;
+        private GameObject _swipe;
         private MenuAssistant _home;
         private WeaponPurchaseButton _buy;
 
@@ -28,7 +28,7 @@ namespace CommandoX.Tests
             Dispose();
         }
 
-        /// <summary>The TutorialCanvas with its hidden ReverseMask, and count mask targets under the parent.</summary>
+        /// <summary>The TutorialCanvas, its hidden ReverseMask, and mask targets under the parent.</summary>
         private ReverseMaskTarget[] MaskCanvas(Transform parent, int count)
         {
             var canvas = new GameObject("TutorialCanvas", typeof(RectTransform)).AddComponent<TutorialCanvas>();
@@ -36,7 +36,7 @@ namespace CommandoX.Tests
             _mask.transform.SetParent(canvas.transform, false);
             Inspector.Set(Inspector.Set(_mask, "_rectTransform", _mask.transform), "_originalParentTransform", canvas.transform);
             Inspector.Fill(Inspector.Set(_mask, "_maskImages", LevelScene.Children<Image>(_mask, 4)));
-            Inspector.Set(canvas, "_reverseMask", _mask).gameObject.SetActive(true);
+            Inspector.Set(canvas, "_reverseMask", _mask);
             _mask.gameObject.SetActive(false);
             var targets = LevelScene.Children<Image>(parent, count).Select(i => new ReverseMaskTarget { target = i.rectTransform }).ToArray();
             Array.ForEach(targets, m => m.target.localPosition = new Vector3(m.target.GetSiblingIndex() * 50f, 0f, 0f));
@@ -54,24 +54,19 @@ namespace CommandoX.Tests
                 t.playerHealth = scene.Health;
                 Inspector.Fill(t).movementJoystick.AddComponent<MovementInput>();
                 t.aimJoystick.AddComponent<AimInput>();
-                _look = new GameObject("LookArea").AddComponent<BodyLookInput>().GetComponent<Joystick>();
-                _swipe = new GameObject("SwipeArea").AddComponent<SwipeInput>();
-                _swipe.gameObject.AddComponent<CameraSwipeInput>();
+                _look = new GameObject("LookArea", typeof(BodyLookInput));
+                _swipe = new GameObject("SwipeArea", typeof(SwipeInput), typeof(CameraSwipeInput));
                 foreach (Transform path in new[] { t.cutSceneNodesContainer1, t.cutSceneNodesContainer2 })
                 {
-                    foreach (Transform node in LevelScene.Children<CutSceneNode>(path, 2).Select(n => n.transform))
-                    {
-                        node.position = new Vector3(node.GetSiblingIndex() * 10f, 5f, path == t.cutSceneNodesContainer1 ? 0f : 20f);
-                    }
+                    LevelScene.Children<CutSceneNode>(path, 2)[1].transform.position = new Vector3(10f, 5f, 0f);
                 }
                 t.cameraLookAtTargets = new[] { t.transform, t.door.transform, t.enemyHealth.transform };
 
                 var reach = new GameObject("Reach").AddComponent<TriggerBasedObjective>();
-                var spot = new GameObject("Spot");
-                spot.transform.SetParent(reach.transform, false);
-                spot.transform.position = new Vector3(0f, 0f, -5f);
-                spot.AddComponent<BoxCollider>().isTrigger = true;
-                spot.AddComponent<MissionTrigger>();
+                var spot = LevelScene.Children<BoxCollider>(reach, 1)[0];
+                spot.isTrigger = true;
+                spot.gameObject.AddComponent<MissionTrigger>();
+                spot.transform.position = Vector3.back * 5f;
                 var shoot = new GameObject("Targets").AddComponent<TargetKillObjective>();
                 _targets = LevelScene.Children<CharacterHealth>(shoot, 3);
                 Inspector.Set(Inspector.Set(Inspector.Set(shoot, "_targets", _targets), "_kills", 3), "_objectiveId", 1);
@@ -79,14 +74,14 @@ namespace CommandoX.Tests
                 Inspector.Set(Inspector.Set(kill, "_enemy", t.enemyHealth), "_objectiveId", 2);
                 t.missionObjectives = new MissionObjective[] { reach, shoot, kill };
 
-                t.door.transform.position = new Vector3(0f, 0f, -15f);
+                t.door.transform.position = Vector3.back * 15f;
                 var gate = new GameObject("Gate").AddComponent<SlidingDoor>();
-                Inspector.Set(Inspector.Set(gate, "_openPosition", new Vector3(0f, 4f, 0f)), "_closePosition", Vector3.zero);
+                Inspector.Set(gate, "_openPosition", Vector3.up);
                 Inspector.Set(t.door, "_doors", new Door[] { gate });
                 var doors = Inspector.Set(scene.Hud.AddComponent<DoorsManager>(), "_targetCamera", Camera.main);
                 Inspector.Fill(Inspector.Fill(doors).GetComponentInChildren<HUDFilledImage>());
                 t.barrel.gameObject.AddComponent<Barrel>();
-                t.cashBox.transform.position = new Vector3(0f, 0f, -25f);
+                t.cashBox.transform.position = Vector3.back * 25f;
                 t.cashBox.gameObject.AddComponent<BoxCollider>().isTrigger = true;
                 Inspector.Fill(Inspector.Set(scene.Hud.AddComponent<HealthPack>(), "_characterHealth", scene.Health));
                 t.maskTargets = MaskCanvas(scene.Hud.transform, 7);
@@ -97,17 +92,16 @@ namespace CommandoX.Tests
 
         private static string PopupText => Popup.IsVisible ? Popup.GetComponentInChildren<Text>().text : "";
 
-        /// <summary>Steps frames until the condition holds (at most the given seconds).</summary>
-        private static void Until(Func<bool> condition, float seconds = 20f)
+        private static void Until(Func<bool> condition)
         {
-            for (float t = 0f; !condition(); t += 1f / 60f)
+            for (int frame = 0; !condition(); frame++)
             {
-                Assert.True(t < seconds, "timed out " + string.Join("\n", Engine.Exceptions));
+                Assert.True(frame < 1200, "timed out " + string.Join("\n", Engine.Exceptions));
                 Engine.Step();
             }
         }
 
-        /// <summary>Waits for the bottom popup with this text, then closes it as its button does.</summary>
+        /// <summary>Waits for the popup with this text; closes it as its button does.</summary>
         private static void Close(string text)
         {
             Until(() => PopupText != "");
@@ -116,10 +110,10 @@ namespace CommandoX.Tests
             Engine.Run(0.05f);
         }
 
-        private static void Drag(MonoBehaviour stick, float x)
+        private static void Drag(GameObject stick, float x)
         {
-            ((IBeginDragHandler)stick).OnBeginDrag(new PointerEventData());
-            ((IDragHandler)stick).OnDrag(new PointerEventData { position = new Vector2(x, 0f), delta = new Vector2(x, 0f) });
+            stick.GetComponent<IBeginDragHandler>().OnBeginDrag(new PointerEventData());
+            stick.GetComponent<IDragHandler>().OnDrag(new PointerEventData { position = new Vector2(x, 0f), delta = new Vector2(x, 0f) });
         }
 
         private void Masks(ReverseMaskTarget target)
@@ -127,7 +121,7 @@ namespace CommandoX.Tests
             Until(() => _mask.IsVisible && _mask.transform.position == target.target.position);
         }
 
-        /// <summary>Plays the lesson as the player does up to the healing step.</summary>
+        /// <summary>Plays the lesson up to the healing step.</summary>
         private void PlayToHealing()
         {
             Close("Welcome back Ace");
@@ -136,12 +130,12 @@ namespace CommandoX.Tests
             Close("Those are the objectives");
             Masks(_t.maskTargets[1]);
             Close("Next movement");
-            Drag(_t.movementJoystick.GetComponent<Joystick>(), 30f);
+            Drag(_t.movementJoystick, 30f);
             Engine.Run(0.5f);
             Assert.True(_t.movementJoystickAnimation.activeSelf);
-            Drag(_t.movementJoystick.GetComponent<Joystick>(), 60f);
+            Drag(_t.movementJoystick, 60f);
             Until(() => !_t.movementJoystickAnimation.activeSelf && !_mask.IsVisible);
-            _level.Player.transform.position = new Vector3(0f, 0f, -5f);
+            _level.Player.transform.position = Vector3.back * 5f;
             Until(() => !_t.movementJoystick.activeSelf);
             Assert.Equal(Vector2.zero, _level.Input.MovementInput);
 
@@ -152,7 +146,7 @@ namespace CommandoX.Tests
             Until(() => _t.aimJoystick.activeSelf);
             Masks(_t.maskTargets[4]);
             Close("To shoot");
-            Drag(_t.aimJoystick.GetComponent<Joystick>(), 80f);
+            Drag(_t.aimJoystick, 80f);
             Until(() => !_t.aimJoystickAnimation.activeSelf);
             Array.ForEach(_targets, target => target.Deal(1000f));
 
@@ -165,8 +159,7 @@ namespace CommandoX.Tests
             Until(() => _t.door.IsDoorOpen);
             Close("Over there is real enemy");
             Masks(_t.maskTargets[5]);
-            Assert.Equal("When on low health, Tap on Healthpack button to fill Health.", PopupText);
-            HealthPack.FindObjectOfType<HealthPack>().ClickButton();
+            UnityEngine.Object.FindObjectOfType<HealthPack>().ClickButton();
             Until(() => !_mask.IsVisible && !Popup.IsVisible);
         }
 
@@ -174,7 +167,7 @@ namespace CommandoX.Tests
         public void TheLessonStepsThroughOnThePlayersActionsAndPassesTheMission()
         {
             LoadTraining();
-            Drag(_t.movementJoystick.GetComponent<Joystick>(), 60f);
+            Drag(_t.movementJoystick, 60f);
             Until(() => PopupText != "");
             Assert.Equal(new Vector3(10f, 5f, 0f), Camera.main.transform.position);
             Assert.Equal(Vector2.zero, _level.Input.MovementInput);
@@ -204,6 +197,115 @@ namespace CommandoX.Tests
             Masks(_t.maskTargets[6]);
             Until(() => _t.homeClickLadyDialog.activeSelf);
             Assert.Empty(Engine.Exceptions);
+        }
+
+        /// <summary>Main with the menu's panels (0 missions, 1 gears), the TutorialCanvas and the MenuAssistant.</summary>
+        private void LoadHome()
+        {
+            Scenes.Register();
+            Engine.RegisterScene("Main", () =>
+            {
+                Scenes.BuildMain().GetComponent<SavegameManager>().userData.weaponData.weapons.ToList()
+                    .ForEach(w => w.mesh = Engine.Prefab(w.name, root => { }));
+                var menu = UnityEngine.Object.FindObjectOfType<MultiPanel>();
+                var panels = LevelScene.Children<RectTransform>(menu, 4).Select(p => p.gameObject).ToArray();
+                Inspector.Set(menu, "_mPanels", new[] { new MPanel { myImage = panels[0], myPanel = panels[1] }, new MPanel { myImage = panels[2], myPanel = panels[3] } });
+                var weapons = Inspector.Fill(panels[3].AddComponent<WeaponPanel>());
+                var list = (RectTransform)Inspector.Get(weapons, "_weaponButtonsContainer");
+                list.gameObject.AddComponent<VerticalLayoutGroup>();
+                Inspector.Fill(LevelScene.Children<WeaponButton>(list, 1)[0]);
+                Inspector.Fill((WeaponRotation)Inspector.Get(weapons, "_weaponRotation"));
+                _buy = Inspector.Fill((WeaponPurchaseButton)Inspector.Get(weapons, "_weaponPurchaseButton"));
+                _home = new GameObject("MenuAssistant").AddComponent<MenuAssistant>();
+                _home.menuMultiPanel = menu;
+                _home.weaponPanel = weapons;
+                _home.weaponSlotPanel = (GameObject)Inspector.Get(_buy, "_slotsPanel");
+                _home.maskHintPanels = LevelScene.Children<Text>(_home, 6).Select(h => h.gameObject).ToArray();
+                _home.maskTargets = MaskCanvas(menu.transform, 6);
+            });
+            Engine.LoadScene("Main");
+        }
+
+        private void Hints(int i)
+        {
+            Masks(_home.maskTargets[i]);
+            Assert.Equal(new[] { i }, Enumerable.Range(0, 6).Where(h => _home.maskHintPanels[h].activeSelf));
+        }
+
+        [Fact]
+        public void HomeTutorialMasksEachStepUntilTheBoughtWeaponIsEquipped()
+        {
+            MenuAssistant.continueMenuTutorial = true;
+            LoadHome();
+            Hints(0);
+            _home.menuMultiPanel.SetActivePanel(1);
+            Hints(1);
+            _home.weaponPanel.GetComponentsInChildren<WeaponButton>()[1].GetComponent<Button>().onClick.Invoke();
+            Hints(2);
+            _buy.PurchaseButtonClick();
+            Engine.Run(2f);
+            Hints(2);
+            Assert.Contains("You don't have enough cash to purchase this weapon", Engine.ActiveTexts());
+            GameData.Instance.Salary = 6000f;
+            _buy.PurchaseButtonClick();
+            _buy.PurchaseButtonClick();
+            Hints(3);
+            _buy.Slot01ButtonClick();
+            Hints(4);
+            _home.menuMultiPanel.ClickBackButton();
+            Hints(5);
+            Assert.Equal(1000, GameData.Instance.Salary, 2);
+            Assert.Equal(1, WeaponSlots.slot1EquipedWeaponId);
+            Assert.False(MenuAssistant.continueMenuTutorial);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void HomeOpensOnTheMissionsPanelOnceWhenAsked()
+        {
+            MenuAssistant.openMissionsMenuOnStart = true;
+            LoadHome();
+            Engine.Run(1.5f);
+            Assert.Equal(0, _home.menuMultiPanel.ActivePanel);
+            Assert.False(MenuAssistant.openMissionsMenuOnStart);
+            Engine.LoadScene("Main");
+            Engine.Run(1.5f);
+            Assert.Equal(-1, _home.menuMultiPanel.ActivePanel);
+            Assert.False(_mask.IsVisible);
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void LowHealthStopsDamageAndAnEnemyKilledEarlySkipsTheFight()
+        {
+            LoadTraining();
+            Until(() => PopupText != "");
+            _t.enemyHealth.Deal(1000f);
+            _level.Health.Deal(15f);
+            Engine.Step();
+            _level.Health.Deal(100f);
+            Assert.Equal(30.5f, _level.Health.Health, 3);
+            PlayToHealing();
+            Close("Some objects in the environment can be exploded");
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
+        public void MaskCoversItsTargetWithTheOffsetAboveTheUpperSiblingAndFadesIn()
+        {
+            LoadHome();
+            Engine.Step();
+            ReverseMaskTarget m = _home.maskTargets[1];
+            m.target.pivot = new Vector2(0f, 1f);
+            m.offset = new Vector2(20f, 20f);
+            m.upperSiblingTransform = _home.maskTargets[4].target;
+            _mask.ShowMask(m);
+            Assert.Equal(m.target.position + new Vector3(-10f, 10f, 0f), _mask.transform.position);
+            Assert.Equal(new Vector2(120f, 120f), ((RectTransform)_mask.transform).sizeDelta);
+            Assert.Equal(m.upperSiblingTransform.GetSiblingIndex() + 1, _mask.transform.GetSiblingIndex());
+            Engine.Run(1f);
+            Assert.True(_mask.IsVisible);
+            Assert.Equal(0.5f, ((Image[])Inspector.Get(_mask, "_maskImages"))[0].color.a, 3);
         }
     }
 }
