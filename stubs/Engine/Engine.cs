@@ -550,6 +550,14 @@ namespace UnityEngine
                     if (c.stack.Count == 0)
                     {
                         c.Stop();
+                        // As in Unity, a coroutine waiting on this one goes on in the same frame.
+                        foreach (Coroutine waiting in _coroutines.ToArray())
+                        {
+                            if (waiting.wait == c && !waiting.done && !waiting.owner._destroyed && waiting.owner._gameObject.activeInHierarchy)
+                            {
+                                Advance(waiting);
+                            }
+                        }
                     }
                     continue;
                 }
@@ -557,6 +565,10 @@ namespace UnityEngine
                 if (current is IEnumerator nested)
                 {
                     c.stack.Push(nested);
+                    continue;
+                }
+                if (current is Coroutine finished && finished.done)
+                {
                     continue;
                 }
                 c.wait = current;
