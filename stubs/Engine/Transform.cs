@@ -69,10 +69,6 @@ namespace UnityEngine
             set => rotation = Quaternion.LookRotation(value);
         }
 
-        public Vector3 right => rotation * Vector3.right;
-
-        public Vector3 up => rotation * Vector3.up;
-
         public Vector3 TransformPoint(Vector3 point)
         {
             Vector3 inParent = m_LocalRotation * Vector3.Scale(m_LocalScale, point) + m_LocalPosition;
