@@ -16,7 +16,6 @@ namespace UnityEngine
         internal sealed class SceneData
         {
             public string name;
-            public bool isLoaded = true;
         }
 
         private sealed class PendingLoad
@@ -757,10 +756,6 @@ namespace UnityEngine
                         DestroyNow(go);
                     }
                 }
-                foreach (SceneData old in _loadedScenes)
-                {
-                    old.isLoaded = false;
-                }
                 _loadedScenes.Clear();
                 _touching.Clear();
             }
@@ -949,8 +944,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public string name => _data?.name;
-
-        public bool isLoaded => _data != null && _data.isLoaded;
 
         public GameObject[] GetRootGameObjects()
         {

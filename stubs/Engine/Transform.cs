@@ -49,8 +49,6 @@ namespace UnityEngine
             set => m_LocalRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 lossyScale => _parent == null ? m_LocalScale : Vector3.Scale(_parent.lossyScale, m_LocalScale);
-
         public Vector3 eulerAngles
         {
             get => rotation.eulerAngles;
