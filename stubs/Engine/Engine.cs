@@ -130,12 +130,16 @@ namespace UnityEngine
         {
             Time.BeginFrame(deltaTime);
             _fixedAccumulator += Time.deltaTime;
+            float frameDeltaTime = Time.deltaTime;
             while (_fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
             {
                 _fixedAccumulator -= Time.fixedDeltaTime;
+                // Inside FixedUpdate and the trigger messages deltaTime is the fixed step, as in Unity.
+                Time.SetDeltaTime(Time.fixedDeltaTime);
                 SendToAll("FixedUpdate", true);
                 StepTriggers();
             }
+            Time.SetDeltaTime(frameDeltaTime);
             RunStarts();
             SendToAll("Update", true);
             TickCoroutines();
@@ -856,6 +860,11 @@ namespace UnityEngine
             time += deltaTime;
             unscaledTime += dt;
             frameCount++;
+        }
+
+        internal static void SetDeltaTime(float dt)
+        {
+            deltaTime = dt;
         }
 
         internal static void Reset()
