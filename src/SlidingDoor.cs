@@ -21,7 +21,7 @@ namespace CommandoX
         /// <summary>
         /// Counts as open when within half the travel distance of the open position.
         /// </summary>
-        public override bool IsOpen { get { return (transform.position - _openPosition).magnitude < _moveValue * 0.5f; } }
+        public override bool IsOpen { get { return (transform.localPosition - _openPosition).magnitude < _moveValue * 0.5f; } }
 
         private void Start()
         {
