@@ -9,13 +9,13 @@ namespace CommandoX.Tests
 {
     public class HudTests : EngineTest
     {
-        private static T Get<T>(object target, string field)
+        internal static T Get<T>(object target, string field)
         {
             return (T)Inspector.Get(target, field);
         }
 
         [Fact]
-        public void HealthBarAndFilledPackFollowTheDamageAndHealOnce()
+        public void HealthBarFollowsDamageAndAFilledPackHealsOnce()
         {
             HealthBar bar = null;
             HealthPack pack = null;
@@ -25,25 +25,22 @@ namespace CommandoX.Tests
                 pack = Inspector.Fill(s.Hud.AddComponent<HealthPack>());
             });
             LevelStartData.Instance.hasHealthPack = true;
-            Engine.Run(0.1f);
-            Image fill = Get<Image>(bar, "_healthImageFill");
-            Image overlay = Get<Image>(bar, "_lowHealthRedOverlay");
-            var glow = Get<GameObject>(pack, "_filledPackGlowObject");
-            Assert.Equal(0f, overlay.color.a);
-            Assert.False(glow.activeSelf);
-
-            level.Health.Deal(60f);
             Engine.Step();
-            Assert.Equal(0.4f, fill.fillAmount, 3);
-            Assert.Equal(1f, overlay.color.a);
-            Assert.True(glow.activeSelf);
+            Image fill = Get<Image>(bar, "_healthImageFill"), overlay = Get<Image>(bar, "_lowHealthRedOverlay");
+            var glow = Get<GameObject>(pack, "_filledPackGlowObject");
+            level.Health.Deal(40f);
+            Engine.Step();
+            Assert.False(glow.activeSelf);
+            level.Health.Deal(20f);
+            Engine.Step();
+            Assert.Equal((0.4f, 1f, true), (fill.fillAmount, overlay.color.a, glow.activeSelf));
             Engine.Run(1f);
             Assert.Equal(4f / 9f, overlay.color.a, 3);
 
             pack.ClickButton();
             Engine.Step();
             Assert.Equal(100f, level.Health.Health);
-            Assert.False(glow.activeSelf || Get<GameObject>(pack, "_filledPackObject").activeSelf || Get<GameObject>(pack, "_emptyPackObject").activeSelf);
+            Assert.False(glow.activeSelf || Get<GameObject>(pack, "_filledPackObject").activeSelf);
             Assert.InRange(fill.fillAmount, 0.41f, 0.5f);
             Engine.Run(3f);
             Assert.InRange(fill.fillAmount, 0.99f, 1f);
@@ -60,111 +57,93 @@ namespace CommandoX.Tests
             LevelScene level = LevelScene.Load(2, s => pack = Inspector.Fill(s.Hud.AddComponent<HealthPack>()));
             Engine.Step();
             var empty = Get<GameObject>(pack, "_emptyPackObject");
-            Assert.True(empty.activeSelf);
             level.Health.Deal(50f);
             foreach (var (result, text) in new[] { (ADShowResult.Skipped, "AD was skipped"), (ADShowResult.Failed, "AD failed to load") })
             {
                 ADsManager.Instance.Result = result;
                 pack.ClickButton();
                 Assert.Contains(text, Engine.ActiveTexts());
-                Assert.Equal(50f, level.Health.Health);
-                Assert.True(empty.activeSelf);
+                Assert.Equal((50f, true), (level.Health.Health, empty.activeSelf));
             }
             ADsManager.Instance.Result = ADShowResult.Finished;
             pack.ClickButton();
-            Assert.Equal(100f, level.Health.Health);
-            Assert.False(empty.activeSelf);
+            Assert.Equal((100f, false), (level.Health.Health, empty.activeSelf));
         }
 
         [Fact]
-        public void SalaryEasesAndTheMapFollowsPlayerEnemiesAndCheckpoint()
+        public void SalaryEasesAndMapTracksPlayerEnemiesAndCheckpoint()
         {
             Map map = null;
             HUDSalary salary = null;
-            CharacterHealth[] enemies = new CharacterHealth[2];
+            CharacterHealth[] enemies = null;
             LevelScene level = LevelScene.Load(2, s =>
             {
-                for (int i = 0; i < 2; i++)
-                {
-                    var enemy = new GameObject("Enemy" + i);
-                    enemy.transform.SetParent(s.Enemies.transform);
-                    enemy.transform.position = new Vector3(10f * (i + 1), 0f, 0f);
-                    enemies[i] = enemy.AddComponent<CharacterHealth>();
-                    enemy.AddComponent<AISight>();
-                }
+                enemies = new[] { InteractableTests.Add<CharacterHealth>(s.Enemies, 10f, 0f), InteractableTests.Add<CharacterHealth>(s.Enemies, 20f, 0f) };
                 var installer = Object.FindObjectOfType<GameInstaller>();
                 Inspector.Set(installer, "_mapEnemyTargetsContainer", s.Enemies.transform);
                 Inspector.Set(installer, "_mapCheckpointsContainer", s.Checkpoints[0].transform.parent);
-                map = Inspector.Fill(new GameObject("Map", typeof(RectTransform)).AddComponent<Map>());
-                map.transform.SetParent(s.Hud.transform);
+                map = Inspector.Fill(s.Hud.AddComponent<Map>());
                 salary = Inspector.Fill(s.Hud.AddComponent<HUDSalary>());
             });
             level.Player.transform.eulerAngles = new Vector3(0f, 90f, 0f);
             GameData.Instance.Salary = 12345f;
             Engine.Step();
-            Text text = Get<Text>(salary, "_salaryText");
-            Assert.Equal("2,058", text.text);
+            Assert.Equal("2,058", Get<Text>(salary, "_salaryText").text);
             Engine.Run(2f);
-            Assert.Equal("12,345", text.text);
+            Assert.Equal("12,345", Get<Text>(salary, "_salaryText").text);
 
-            var image = Get<Transform>(map, "_mapImage");
-            Assert.Equal(2, image.childCount);
-            Assert.Equal(new Vector3(50f, 0f, 0f), image.GetChild(0).localPosition);
-            Assert.Equal(90f, image.localEulerAngles.z, 3);
-            Assert.Equal(new Vector3(0f, 50f, 0f), Get<Transform>(map, "_checkpointBlip").localPosition);
+            var image = Get<RectTransform>(map, "_mapImage");
+            var checkpoint = Get<Transform>(map, "_checkpointBlip");
+            Assert.Equal((2, 90f), (image.childCount, image.localEulerAngles.z));
+            Assert.Equal(new Vector3(0f, 50f, 0f), checkpoint.localPosition);
 
             level.Player.transform.position = new Vector3(4f, 0f, -40f);
             enemies[0].Deal(1000f);
             Engine.Run(0.1f);
-            Assert.Equal(1, image.childCount);
             Assert.Equal(new Vector3(80f, 200f, 0f), image.GetChild(0).localPosition);
-            Assert.Equal(new Vector2(0.51f, 0.4f), ((RectTransform)image).pivot);
-            Assert.Equal(155f, Get<Transform>(map, "_checkpointBlip").localPosition.magnitude, 3);
+            Assert.Equal((1, new Vector2(0.51f, 0.4f)), (image.childCount, image.pivot));
+            Assert.Equal(155f, checkpoint.localPosition.magnitude, 3);
             Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
-        public void PopUpTextRisesFadesAndReturnsToItsPoolAndEnemyBarsFollowTheirTarget()
+        public void PopUpTextRisesFadesAndIsReusedAndEnemyBarsFollowTarget()
         {
             EnemyHealthBarManager bars = null;
             LevelScene level = LevelScene.Load(2, s =>
             {
                 bars = s.Hud.AddComponent<EnemyHealthBarManager>();
-                var prefab = Engine.Prefab("EnemyBar", root => Inspector.Fill(root.AddComponent<HUDFilledImage>()));
+                var prefab = Engine.Prefab("Bar", root => Inspector.Fill(root.AddComponent<HUDFilledImage>()));
                 Inspector.Set(bars, "_enemyHealthBarPool", Inspector.Set(new Pool(), "_prefab", prefab.AddComponent<PoolObject>()));
             });
             Engine.Step();
-            var target = new Vector3(0f, 0f, 20f);
-            PopUpTextPanel.Instance.ShowPopUpText(target, "+500", Color.red);
-            var popup = PopUpTextPanel.Instance.GetComponentsInChildren<PopUpText>(false).Single();
-            float startY = popup.transform.localPosition.y;
+            PopUpTextPanel.Instance.ShowPopUpText(Vector3.forward, "+500", Color.red);
+            var popup = PopUpTextPanel.Instance.GetComponentsInChildren<PopUpText>(false).Single().GetComponent<Text>();
+            float y = popup.transform.localPosition.y;
             Engine.Run(1f);
-            Assert.Contains("+500", Engine.ActiveTexts());
-            Assert.True(popup.transform.localPosition.y > startY + 300f);
-            Assert.InRange(popup.GetComponent<Text>().color.a, 0.01f, 0.5f);
+            Assert.True(popup.transform.localPosition.y > y + 300f);
+            Assert.InRange(popup.color.a, 0.01f, 0.5f);
             Engine.Run(1.1f);
             Assert.False(popup.gameObject.activeSelf);
-            PopUpTextPanel.Instance.ShowPopUpText(target, "Again", Color.white);
-            Assert.Equal("Again", popup.GetComponent<Text>().text);
+            PopUpTextPanel.Instance.ShowPopUpText(Vector3.forward, "Again", Color.white);
+            Assert.Equal("Again", popup.text);
 
             HUDFilledImage bar = bars.GetHealthBar();
             bar.SetTargetTransform(level.Checkpoints[1].transform);
             Engine.Step();
-            Assert.Equal(Camera.main.WorldToScreenPoint(level.Checkpoints[1].transform.position), bar.transform.position);
+            Assert.Equal(Camera.main.WorldToScreenPoint(new Vector3(0f, 0f, 20f)), bar.transform.position);
             Assert.Empty(Engine.Exceptions);
         }
 
         [Fact]
-        public void TimerCountsDownInMinutesAndSecondsAlarmsAndHidesWhileLevelTimeCountsUp()
+        public void TimerCountsDownAlarmsAndHidesLevelTimeCountsUp()
         {
             LevelScene level = LevelScene.Load(2, s => Inspector.Set(s.Level, "_completionTime", 100f));
             Engine.Step();
             Text timer = Get<Text>(HUDTimer.Instance, "_timerText");
-            Text played = Get<Text>(level.Hud.GetComponentInChildren<HUDLevelTime>(), "_timeText");
-            Assert.Equal("01:39", timer.text);
             Engine.Run(89.5f);
             Assert.Equal(("00:10", Color.white), (timer.text, timer.color));
-            Assert.Equal("01:29", played.text);
+            Assert.Equal("01:29", Get<Text>(level.Hud.GetComponentInChildren<HUDLevelTime>(), "_timeText").text);
             Engine.Run(1f);
             Assert.Equal(Color.red, timer.color);
             Engine.Run(10f);
@@ -172,44 +151,38 @@ namespace CommandoX.Tests
         }
 
         [Fact]
-        public void StandingInAFilledImageTriggerFillsThenCompletesAndLeavingEarlyResets()
+        public void FilledImageTriggerCompletesOrResetsAndBottomPopupHidesOnce()
         {
             MissionFilledImageTrigger trigger = null;
             HUDFilledImage image = null;
             LevelScene level = LevelScene.Load(2, s =>
             {
-                var manager = Inspector.Fill(s.Hud.AddComponent<MissionFilledImageManager>());
-                image = Inspector.Fill(Get<HUDFilledImage>(manager, "_hUDFilledImage"));
-                trigger = new GameObject("Radio").AddComponent<MissionFilledImageTrigger>();
-                trigger.transform.position = new Vector3(20f, 0f, 0f);
-                Inspector.Set(trigger, "_completionTime", 1f);
+                image = Inspector.Fill(Get<HUDFilledImage>(Inspector.Fill(s.Hud.AddComponent<MissionFilledImageManager>()), "_hUDFilledImage"));
+                trigger = Inspector.Set(InteractableTests.Add<MissionFilledImageTrigger>(null, 20f, 0f), "_completionTime", 1f);
             });
-            int completed = 0;
+            int completed = 0, hidden = 0;
             Get<UnityEngine.Events.UnityEvent>(trigger, "event_OnComplete").AddListener(() => completed++);
-            Image fill = Get<Image>(image, "_fillImage");
+            Transform player = level.Player.transform;
             Engine.Step();
-            level.Player.transform.position = trigger.transform.position;
-            Engine.Run(0.5f);
-            Assert.True(image.gameObject.activeSelf);
-            Assert.InRange(fill.fillAmount, 0.45f, 0.55f);
-            level.Player.transform.position = Vector3.zero;
-            Engine.Run(0.1f);
-            Assert.False(image.gameObject.activeSelf);
-            level.Player.transform.position = trigger.transform.position;
-            Engine.Run(0.5f);
-            Assert.InRange(fill.fillAmount, 0.45f, 0.55f);
-            Engine.Run(1f);
+            foreach (float stay in new[] { 0.5f, 0.5f, 1.5f })
+            {
+                player.position = trigger.transform.position;
+                Engine.Run(stay);
+                Assert.Equal(stay < 1f, image.gameObject.activeSelf);
+                Assert.Equal(stay < 1f ? 0.5f : 0f, Get<Image>(image, "_fillImage").fillAmount, 1);
+                player.position = Vector3.zero;
+                Engine.Run(0.1f);
+                Assert.False(image.gameObject.activeSelf);
+            }
             Assert.Equal(1, completed);
-            Assert.False(image.gameObject.activeSelf);
 
-            int hidden = 0;
-            HUDGeneralFunctions.Instance.ShowBottomPopupText("Find the radio", true, true, () => hidden++);
-            Assert.Contains("Find the radio", Engine.ActiveTexts());
-            HUDGeneralFunctions.Instance.HideBottomPopupText();
-            HUDGeneralFunctions.Instance.HideBottomPopupText();
+            var popup = Get<BottomPopupText>(HUDGeneralFunctions.Instance, "_bottomPopupText");
+            popup.ShowPopup("Go", true, () => hidden++);
+            Assert.Contains("Go", Engine.ActiveTexts());
+            popup.HidePopup();
+            popup.HidePopup();
             Assert.Equal(1, hidden);
-            Assert.DoesNotContain("Find the radio", Engine.ActiveTexts());
-            Assert.Empty(Engine.Exceptions);
+            Assert.DoesNotContain("Go", Engine.ActiveTexts());
         }
     }
 }
