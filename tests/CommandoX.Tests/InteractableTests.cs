@@ -17,11 +17,11 @@ namespace CommandoX.Tests
         }
 
         [Fact]
-        public void StayingInADoorTriggerOpensItsDoorsAndLeavingClosesThem()
+        public void DoorTriggerOpensAfterTheStayAndClosesOnLeaving()
         {
             DoorTrigger trigger = null;
             HUDFilledImage bar = null;
-            LevelScene level = LevelScene.Load(2, s =>
+            var level = LevelScene.Load(2, s =>
             {
                 bar = Inspector.Fill(HudTests.Get<HUDFilledImage>(Inspector.Fill(s.Hud.AddComponent<DoorsManager>()), "_hUDFilledImage"));
                 trigger = Inspector.Set(Add<DoorTrigger>(null, 0f, -20f), "_doors", new Door[0]);
@@ -49,11 +49,11 @@ namespace CommandoX.Tests
         }
 
         [Fact]
-        public void CashIsPaidAndPoppedOnTouchAndAnEnemysCashAppearsWhenItDies()
+        public void CashIsPaidOnTouchAndEnemyCashAppearsOnDeath()
         {
             CashTrigger cash = null, enemyCash = null;
             CharacterHealth enemy = null;
-            LevelScene level = LevelScene.Load(2, s =>
+            var level = LevelScene.Load(2, s =>
             {
                 cash = Add<CashTrigger>(null, 5f, 0f);
                 cash.cash = 250f;
@@ -77,11 +77,11 @@ namespace CommandoX.Tests
         }
 
         [Fact]
-        public void ABarrelBlastHurtsCharactersOnItsLayerByDistanceAndADeathTriggerKills()
+        public void BarrelBlastHurtsByLayerAndDistanceDeathTriggerKills()
         {
             CharacterHealth barrel = null;
             CharacterHealth[] targets = null;
-            LevelScene level = LevelScene.Load(2, s =>
+            var level = LevelScene.Load(2, s =>
             {
                 var curve = new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(10f, 0f));
                 Inspector.Set(new GameObject().AddComponent<WeaponManager>(), "_explosionDamageCurve", curve);
@@ -109,12 +109,12 @@ namespace CommandoX.Tests
         }
 
         [Fact]
-        public void EnemyHolderCountsDeadAndAlertedSkinIsWornAndAimTargetsKeepTheLiving()
+        public void EnemyHolderCountsSkinIsWornAimTargetsKeepLiving()
         {
             var targets = new CharacterAimTarget[3];
             Renderer body = null;
             var skins = new[] { new Material(), new Material() };
-            LevelScene level = LevelScene.Load(2, s =>
+            var level = LevelScene.Load(2, s =>
             {
                 for (int i = 0; i < 3; i++)
                 {
