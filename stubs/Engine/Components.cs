@@ -54,14 +54,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        [SerializeField] private Vector3 m_Center;
         [SerializeField] private Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
 
         public Vector3 size
         {
@@ -76,9 +69,9 @@ namespace UnityEngine
             for (int i = 0; i < 8; i++)
             {
                 var corner = new Vector3(
-                    m_Center.x + ((i & 1) == 0 ? -0.5f : 0.5f) * m_Size.x,
-                    m_Center.y + ((i & 2) == 0 ? -0.5f : 0.5f) * m_Size.y,
-                    m_Center.z + ((i & 4) == 0 ? -0.5f : 0.5f) * m_Size.z);
+                    ((i & 1) == 0 ? -0.5f : 0.5f) * m_Size.x,
+                    ((i & 2) == 0 ? -0.5f : 0.5f) * m_Size.y,
+                    ((i & 4) == 0 ? -0.5f : 0.5f) * m_Size.z);
                 Vector3 world = transform.TransformPoint(corner);
                 min = new Vector3(Math.Min(min.x, world.x), Math.Min(min.y, world.y), Math.Min(min.z, world.z));
                 max = new Vector3(Math.Max(max.x, world.x), Math.Max(max.y, world.y), Math.Max(max.z, world.z));
