@@ -158,8 +158,6 @@ namespace UnityEngine
         {
             _gameObject.SendMessage(methodName, value);
         }
-
-        internal bool IsEnabledBehaviour => !(this is Behaviour b) || b.enabled;
     }
 
     public class Behaviour : Component
