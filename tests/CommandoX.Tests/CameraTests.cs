@@ -82,7 +82,7 @@ namespace CommandoX.Tests
             LevelScene level = LevelScene.Load(1, l =>
             {
                 group = Inspector.Fill(l.Hud.AddComponent<CameraToggleGroup>());
-                Inspector.Set(group, "_toggles", LevelScene.Children<Toggle>(group, 2));
+                Inspector.Set(group, "_toggles", Children<Toggle>(group, 2));
             });
             var toggles = (Toggle[])Inspector.Get(group, "_toggles");
             foreach (Toggle toggle in toggles)
@@ -112,7 +112,7 @@ namespace CommandoX.Tests
             CutSceneNode[] nodes = null;
             LevelScene level = LevelScene.Load(1, l =>
             {
-                nodes = LevelScene.Children<CutSceneNode>(new GameObject("Cutscene").AddComponent<CutsceneManager>(), 2);
+                nodes = Children<CutSceneNode>(new GameObject("Cutscene").AddComponent<CutsceneManager>(), 2);
                 nodes[0].transform.position = new Vector3(0f, 5f, -30f);
                 nodes[1].transform.position = new Vector3(20f, 5f, -30f);
                 nodes[0].delay = 1f;

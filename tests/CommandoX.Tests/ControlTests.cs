@@ -9,13 +9,6 @@ namespace CommandoX.Tests
 {
     public class ControlTests : EngineTest
     {
-        private static T Control<T>(LevelScene level) where T : Component
-        {
-            var control = new GameObject(typeof(T).Name, typeof(RectTransform));
-            control.transform.SetParent(level.Hud.transform, false);
-            return Inspector.Fill(control.AddComponent<T>());
-        }
-
         private static void Drag(Component stick, float x, float y)
         {
             var handler = stick.GetComponent<IDragHandler>();
@@ -32,10 +25,10 @@ namespace CommandoX.Tests
             CameraSwipeInput swipe = null;
             LevelScene level = LevelScene.Load(1, l =>
             {
-                move = Control<MovementInput>(l);
-                aim = Control<AimInput>(l);
-                look = Control<BodyLookInput>(l);
-                swipe = Control<SwipeInput>(l).gameObject.AddComponent<CameraSwipeInput>();
+                move = Inspector.Fill(Child<MovementInput>(l.Hud.transform));
+                aim = Inspector.Fill(Child<AimInput>(l.Hud.transform));
+                look = Inspector.Fill(Child<BodyLookInput>(l.Hud.transform));
+                swipe = Inspector.Fill(Child<SwipeInput>(l.Hud.transform)).gameObject.AddComponent<CameraSwipeInput>();
             });
             Engine.Step();
 
@@ -63,7 +56,7 @@ namespace CommandoX.Tests
         public void DisabledResetOrReleasedInputIsZero()
         {
             AimInput aim = null;
-            LevelScene level = LevelScene.Load(1, l => aim = Control<AimInput>(l));
+            LevelScene level = LevelScene.Load(1, l => aim = Inspector.Fill(Child<AimInput>(l.Hud.transform)));
             Drag(aim, 100f, 0f);
             aim.SetFire(true);
             level.Input.DisableInput();
@@ -93,9 +86,9 @@ namespace CommandoX.Tests
             CameraButton camera = null;
             LevelScene level = LevelScene.Load(1, l =>
             {
-                crouch = Control<CrouchButton>(l);
-                sprint = Control<SprintButton>(l);
-                camera = Control<CameraButton>(l);
+                crouch = Inspector.Fill(Child<CrouchButton>(l.Hud.transform));
+                sprint = Inspector.Fill(Child<SprintButton>(l.Hud.transform));
+                camera = Inspector.Fill(Child<CameraButton>(l.Hud.transform));
             });
             Engine.Step();
             foreach (MonoBehaviour button in new MonoBehaviour[] { crouch, sprint })
@@ -121,7 +114,7 @@ namespace CommandoX.Tests
             WeaponSlots slots = null;
             LevelScene level = LevelScene.Load(1, l =>
             {
-                slots = Control<WeaponSlots>(l);
+                slots = Inspector.Fill(Child<WeaponSlots>(l.Hud.transform));
                 l.Motor.Weapons = new WeaponDescription[4];
                 for (int i = 0; i < 4; i++)
                 {

@@ -21,6 +21,25 @@ namespace CommandoX.Tests
             Application.persistentDataPath = SaveFolder;
         }
 
+        /// <summary>A new child of the parent holding a T, as a scene holds the parts of a script.</summary>
+        internal static T Child<T>(Component parent) where T : Component
+        {
+            var child = new GameObject(typeof(T).Name, typeof(RectTransform));
+            child.transform.SetParent(parent?.transform, false);
+            return child.AddComponent<T>();
+        }
+
+        /// <summary>Count children of the parent, each holding a T, for a serialized array.</summary>
+        internal static T[] Children<T>(Component parent, int count) where T : Component
+        {
+            var array = new T[count];
+            for (int i = 0; i < count; i++)
+            {
+                array[i] = Child<T>(parent);
+            }
+            return array;
+        }
+
         /// <summary>A fresh engine on the same save folder, as the next start of the game.</summary>
         protected void Restart()
         {

@@ -227,18 +227,6 @@ namespace CommandoX.Tests
             Engine.Step();
         }
 
-        private static T Child<T>(Transform parent) where T : Component
-        {
-            var go = new GameObject(typeof(T).Name, typeof(RectTransform));
-            go.transform.SetParent(parent, false);
-            return go.AddComponent<T>();
-        }
-
-        private static T[] Children<T>(Transform parent, int count) where T : Component
-        {
-            return Enumerable.Range(0, count).Select(i => Child<T>(parent)).ToArray();
-        }
-
         private static string[] Shown(Component c)
         {
             return c.GetComponentsInChildren<Text>(false).Select(t => t.text).Where(t => t != "").ToArray();

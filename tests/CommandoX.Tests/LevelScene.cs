@@ -94,9 +94,9 @@ namespace CommandoX.Tests
             var runningPanel = Inspector.Fill(running.AddComponent<RunningPanel>());
             var hudPanel = (GameObject)Inspector.Get(runningPanel, "_hudPanel");
             var objectives = Inspector.Fill(hudPanel.AddComponent<HUDObjectivePanel>());
-            Inspector.Set(objectives, "_objectivesText", Children<Text>(objectives, 3));
-            Inspector.Set(objectives, "_objectivesImage", Children<Image>(objectives, 3));
-            Inspector.Fill(Children<HUDTimer>(hudPanel.transform, 1)[0]);
+            Inspector.Set(objectives, "_objectivesText", EngineTest.Children<Text>(objectives, 3));
+            Inspector.Set(objectives, "_objectivesImage", EngineTest.Children<Image>(objectives, 3));
+            Inspector.Fill(EngineTest.Child<HUDTimer>(hudPanel.transform));
             Inspector.Fill(hudPanel.AddComponent<HUDLevelTime>());
             var dialogPanel = (GameObject)Inspector.Get(runningPanel, "_dialogPanel");
             var bottomPopup = Inspector.Fill(dialogPanel.AddComponent<BottomPopupText>());
@@ -105,36 +105,23 @@ namespace CommandoX.Tests
             var fade = Inspector.Fill(gameover.AddComponent<GameoverScreenFade>());
             var content = (GameObject)Inspector.Get(fade, "_contentPanel");
             var cash = Hud.AddComponent<Gameover2XCash>();
-            Inspector.Set(cash, "_missionOverEarnedCashText", Children<Text>(content.transform, 1)[0]);
-            Inspector.Set(cash, "_missionOverWatchADText", Children<Text>(content.transform, 1)[0]);
-            Inspector.Fill(Inspector.Set(cash, "_missionOverWatchADButton", Children<Button>(content.transform, 1)[0]));
+            Inspector.Set(cash, "_missionOverEarnedCashText", EngineTest.Child<Text>(content.transform));
+            Inspector.Set(cash, "_missionOverWatchADText", EngineTest.Child<Text>(content.transform));
+            Inspector.Fill(Inspector.Set(cash, "_missionOverWatchADButton", EngineTest.Child<Button>(content.transform)));
             var hud = Hud.AddComponent<HUDGeneralFunctions>();
             Inspector.Set(hud, "_runningPanel", runningPanel);
             Inspector.Set(hud, "_bottomPopupText", bottomPopup);
             Inspector.Set(hud, "_gameover2XCash", cash);
             Inspector.Set(hud, "_loadingPrefab", Engine.Prefab("Loading", root => { }));
-            Inspector.Set(hud, "_gameoverTitleText", Children<Text>(content.transform, 1)[0]);
-            Inspector.Set(hud, "_badgeImage", Children<Image>(content.transform, 1)[0]);
-            Inspector.Set(hud, "_objectivesText", Children<Text>(content.transform, 3));
-            Inspector.Fill(Inspector.Set(hud, "_objectivesImage", Children<Image>(content.transform, 3)));
+            Inspector.Set(hud, "_gameoverTitleText", EngineTest.Child<Text>(content.transform));
+            Inspector.Set(hud, "_badgeImage", EngineTest.Child<Image>(content.transform));
+            Inspector.Set(hud, "_objectivesText", EngineTest.Children<Text>(content.transform, 3));
+            Inspector.Fill(Inspector.Set(hud, "_objectivesImage", EngineTest.Children<Image>(content.transform, 3)));
             foreach (var panel in new[] { "_pausePanel", "_gameoverADPanel" })
             {
                 ((Component)Inspector.Get(state, panel)).gameObject.SetActive(false);
             }
             gameover.SetActive(false);
-        }
-
-        /// <summary>Count new children of the parent, each holding a T, for a serialized array.</summary>
-        public static T[] Children<T>(Component parent, int count) where T : Component
-        {
-            var array = new T[count];
-            for (int i = 0; i < count; i++)
-            {
-                var child = new GameObject(typeof(T).Name + i, typeof(RectTransform));
-                child.transform.SetParent(parent.transform, false);
-                array[i] = child.AddComponent<T>();
-            }
-            return array;
         }
     }
 }

@@ -33,8 +33,8 @@ namespace CommandoX.Tests
                 var screen = Inspector.Fill(root.AddComponent<LoadingScreen>());
                 var preload = ((GameObject)Inspector.Get(screen, "_preloadPanel")).transform;
                 ((Component)Inspector.Get(screen, "_watchADButtonText")).transform.SetParent(preload, false);
-                Inspector.Set(screen, "_objectiveText", Enumerable.Range(0, 3).Select(i => Child<Text>(preload)).ToArray());
-                Inspector.Set(screen, "_objectiveImage", Enumerable.Range(0, 3).Select(i => Child<Image>(preload)).ToArray());
+                Inspector.Set(screen, "_objectiveText", Children<Text>(preload, 3));
+                Inspector.Set(screen, "_objectiveImage", Children<Image>(preload, 3));
                 Inspector.Set(Child<PreLoadSkipButton>(preload), "_loadingScreen", screen);
             });
             Engine.RegisterScene("Main", () =>
@@ -58,13 +58,6 @@ namespace CommandoX.Tests
                 });
             }
             return prefab;
-        }
-
-        private static T Child<T>(Transform parent) where T : Component
-        {
-            var child = new GameObject(typeof(T).Name, typeof(RectTransform));
-            child.transform.SetParent(parent, false);
-            return child.GetComponent<T>() ?? child.AddComponent<T>();
         }
 
         private static MissionSelectionData Missions => SavegameManager.Instance.userData.missionSelectionData;

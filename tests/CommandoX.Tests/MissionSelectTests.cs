@@ -31,32 +31,20 @@ namespace CommandoX.Tests
                 var button = new GameObject("Level", typeof(RectTransform)).AddComponent<LevelSelectButton>();
                 button.transform.SetParent(seasonPanel.buttonsContainer, false);
                 Inspector.Set(button, "_button", button.GetComponent<Button>());
-                Inspector.Set(button, "_objectiveText", Kids<Text>(button, 3));
-                Inspector.Fill(Inspector.Set(button, "_objectiveImage", Kids<Image>(button, 3)));
+                Inspector.Set(button, "_objectiveText", Children<Text>(button, 3));
+                Inspector.Fill(Inspector.Set(button, "_objectiveImage", Children<Image>(button, 3)));
 
                 _panel = root.AddComponent<MissionSelectPanel>();
                 _lockDialog = Scenes.Dialog<LevelLockDialog>(root.transform);
-                _titles = Kids<Text>(_panel, 5);
-                _lines = Array.ConvertAll(Kids<Image>(_panel, 6), i => i.gameObject);
+                _titles = Children<Text>(_panel, 5);
+                _lines = Array.ConvertAll(Children<Image>(_panel, 6), i => i.gameObject);
                 Inspector.Set(_panel, "_seasonPanelObject", season);
                 Inspector.Set(_panel, "_titleTexts", _titles);
-                Inspector.Set(_panel, "_titleImages", Array.ConvertAll(Kids<Image>(_panel, 5), i => i.gameObject));
+                Inspector.Set(_panel, "_titleImages", Array.ConvertAll(Children<Image>(_panel, 5), i => i.gameObject));
                 Inspector.Set(_panel, "_titleLineImages", _lines);
                 Inspector.Fill(Inspector.Set(_panel, "_levelLockDialog", _lockDialog));
             });
             Engine.Step();
-        }
-
-        private static T[] Kids<T>(Component parent, int count) where T : Component
-        {
-            var kids = new T[count];
-            for (int i = 0; i < count; i++)
-            {
-                var kid = new GameObject(typeof(T).Name + i, typeof(RectTransform));
-                kid.transform.SetParent(parent.transform, false);
-                kids[i] = kid.AddComponent<T>();
-            }
-            return kids;
         }
 
         private static SeasonPanel Shown => UnityEngine.Object.FindObjectOfType<SeasonPanel>();

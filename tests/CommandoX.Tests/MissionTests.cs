@@ -25,7 +25,7 @@ namespace CommandoX.Tests
         /// <summary>An objective (or other part) of the level on an object of its own.</summary>
         internal static T Add<T>(Component parent, int id = 0) where T : Component
         {
-            T part = Inspector.Fill(LevelScene.Children<T>(parent, 1)[0]);
+            T part = Inspector.Fill(Child<T>(parent));
             return part is MissionObjective ? Inspector.Set(part, "_objectiveId", id) : part;
         }
 
@@ -94,7 +94,7 @@ namespace CommandoX.Tests
             CharacterHealth[] enemies = null;
             LevelScene level = Play(1, s =>
             {
-                enemies = LevelScene.Children<CharacterHealth>(s.Enemies, 3);
+                enemies = Children<CharacterHealth>(s.Enemies, 3);
                 var trigger = Add<BoxCollider>(Add<TriggerBasedObjective>(s.Level, 0));
                 trigger.isTrigger = true;
                 trigger.transform.position = new Vector3(50f, 0f, 0f);
@@ -125,7 +125,7 @@ namespace CommandoX.Tests
             CharacterHealth[] enemies = null;
             LevelScene level = Play(1, s =>
             {
-                enemies = LevelScene.Children<CharacterHealth>(s.Enemies, 2);
+                enemies = Children<CharacterHealth>(s.Enemies, 2);
                 Inspector.Set(Add<TimeBasedObjective>(s.Level, 0), "_time", 1f);
                 Inspector.Set(Add<KillEnemyBasedObjective>(s.Level, 1), "_kills", 2);
                 Add<HealthBasedObjective>(s.Level, 2);
@@ -150,7 +150,7 @@ namespace CommandoX.Tests
             LevelScene level = Play(1, s =>
             {
                 Inspector.Set(s.Level, "_completionTime", 3f);
-                enemy = LevelScene.Children<CharacterHealth>(s.Enemies, 1)[0];
+                enemy = Child<CharacterHealth>(s.Enemies);
                 Inspector.Set(Add<KillParticularEnemyObjective>(s.Level, 1), "_enemy", enemy);
             });
             Assert.Contains("00:02", Engine.ActiveTexts());

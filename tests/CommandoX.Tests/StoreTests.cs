@@ -32,9 +32,9 @@ namespace CommandoX.Tests
             {
                 Scenes.BuildMain();
                 var home = new GameObject("HomeButtons", typeof(RectTransform));
-                var newIcon = Child<StoreNewIcon>(home.transform);
+                var newIcon = Inspector.Fill(Child<StoreNewIcon>(home.transform));
                 _newIcon = (GameObject)Inspector.Get(newIcon, "_icon");
-                _homeAD = Child<HomeWatchADButton>(home.transform);
+                _homeAD = Inspector.Fill(Child<HomeWatchADButton>(home.transform));
                 ((GameObject)Inspector.Get(_homeAD, "_lockObject")).SetActive(false);
 
                 var store = new GameObject("Store", typeof(RectTransform));
@@ -46,13 +46,13 @@ namespace CommandoX.Tests
                 Inspector.Set(_purchase, "_comboPanel", combo);
                 _premiumDialog = Scenes.Dialog<StorePremiumModeDialog>(store.transform);
                 Inspector.Fill((Component)Inspector.Get(_premiumDialog, "_premiumModePurchaseButton"));
-                Inspector.Set(Child<StorePremiumModeButton>(store.transform), "_storePremiumModeDialog", _premiumDialog);
-                Child<StoreSalaryBonusButton>(store.transform);
-                Child<StoreSalaryBonusButton>(store.transform);
-                _storeAD = Child<StoreWatchADButton>(store.transform);
+                Inspector.Set(Inspector.Fill(Child<StorePremiumModeButton>(store.transform)), "_storePremiumModeDialog", _premiumDialog);
+                Inspector.Fill(Child<StoreSalaryBonusButton>(store.transform));
+                Inspector.Fill(Child<StoreSalaryBonusButton>(store.transform));
+                _storeAD = Inspector.Fill(Child<StoreWatchADButton>(store.transform));
                 var container = new GameObject("Combos", typeof(RectTransform));
                 container.transform.SetParent(store.transform, false);
-                _combos = new[] { 0, 1, 2 }.Select(i => Child<StoreComboButton>(container.transform)).ToArray();
+                _combos = new[] { 0, 1, 2 }.Select(i => Inspector.Fill(Child<StoreComboButton>(container.transform))).ToArray();
                 _store = store.AddComponent<StorePanel>();
                 Inspector.Set(_store, "_storePurchaseDialog", _purchase);
                 Inspector.Set(_store, "_comboContainer", container.GetComponent<RectTransform>());
@@ -62,13 +62,6 @@ namespace CommandoX.Tests
             });
             Engine.Step();
             Engine.Step();
-        }
-
-        private static T Child<T>(Transform parent) where T : Component
-        {
-            var child = new GameObject(typeof(T).Name, typeof(RectTransform));
-            child.transform.SetParent(parent, false);
-            return Inspector.Fill(child.AddComponent<T>());
         }
 
         /// <summary>A [Serializable] part of a script: its panel, holding a child for each reference.</summary>

@@ -35,10 +35,10 @@ namespace CommandoX.Tests
             _mask = new GameObject("ReverseMask", typeof(RectTransform)).AddComponent<ReverseMask>();
             _mask.transform.SetParent(canvas.transform, false);
             Inspector.Set(Inspector.Set(_mask, "_rectTransform", _mask.transform), "_originalParentTransform", canvas.transform);
-            Inspector.Fill(Inspector.Set(_mask, "_maskImages", LevelScene.Children<Image>(_mask, 4)));
+            Inspector.Fill(Inspector.Set(_mask, "_maskImages", Children<Image>(_mask, 4)));
             Inspector.Set(canvas, "_reverseMask", _mask);
             _mask.gameObject.SetActive(false);
-            var targets = LevelScene.Children<Image>(parent, count).Select(i => new ReverseMaskTarget { target = i.rectTransform }).ToArray();
+            var targets = Children<Image>(parent, count).Select(i => new ReverseMaskTarget { target = i.rectTransform }).ToArray();
             Array.ForEach(targets, m => m.target.localPosition = new Vector3(m.target.GetSiblingIndex() * 50f, 0f, 0f));
             return targets;
         }
@@ -58,17 +58,17 @@ namespace CommandoX.Tests
                 _swipe = new GameObject("SwipeArea", typeof(SwipeInput), typeof(CameraSwipeInput));
                 foreach (Transform path in new[] { t.cutSceneNodesContainer1, t.cutSceneNodesContainer2 })
                 {
-                    LevelScene.Children<CutSceneNode>(path, 2)[1].transform.position = new Vector3(10f, 5f, 0f);
+                    Children<CutSceneNode>(path, 2)[1].transform.position = new Vector3(10f, 5f, 0f);
                 }
                 t.cameraLookAtTargets = new[] { t.transform, t.door.transform, t.enemyHealth.transform };
 
                 var reach = new GameObject("Reach").AddComponent<TriggerBasedObjective>();
-                var spot = LevelScene.Children<BoxCollider>(reach, 1)[0];
+                var spot = Child<BoxCollider>(reach);
                 spot.isTrigger = true;
                 spot.gameObject.AddComponent<MissionTrigger>();
                 spot.transform.position = Vector3.back * 5f;
                 var shoot = new GameObject("Targets").AddComponent<TargetKillObjective>();
-                _targets = LevelScene.Children<CharacterHealth>(shoot, 3);
+                _targets = Children<CharacterHealth>(shoot, 3);
                 Inspector.Set(Inspector.Set(Inspector.Set(shoot, "_targets", _targets), "_kills", 3), "_objectiveId", 1);
                 var kill = new GameObject("Enemy").AddComponent<KillParticularEnemyObjective>();
                 Inspector.Set(Inspector.Set(kill, "_enemy", t.enemyHealth), "_objectiveId", 2);
@@ -208,19 +208,19 @@ namespace CommandoX.Tests
                 Scenes.BuildMain().GetComponent<SavegameManager>().userData.weaponData.weapons.ToList()
                     .ForEach(w => w.mesh = Engine.Prefab(w.name, root => { }));
                 var menu = UnityEngine.Object.FindObjectOfType<MultiPanel>();
-                var panels = LevelScene.Children<RectTransform>(menu, 4).Select(p => p.gameObject).ToArray();
+                var panels = Children<RectTransform>(menu, 4).Select(p => p.gameObject).ToArray();
                 Inspector.Set(menu, "_mPanels", new[] { new MPanel { myImage = panels[0], myPanel = panels[1] }, new MPanel { myImage = panels[2], myPanel = panels[3] } });
                 var weapons = Inspector.Fill(panels[3].AddComponent<WeaponPanel>());
                 var list = (RectTransform)Inspector.Get(weapons, "_weaponButtonsContainer");
                 list.gameObject.AddComponent<VerticalLayoutGroup>();
-                Inspector.Fill(LevelScene.Children<WeaponButton>(list, 1)[0]);
+                Inspector.Fill(Child<WeaponButton>(list));
                 Inspector.Fill((WeaponRotation)Inspector.Get(weapons, "_weaponRotation"));
                 _buy = Inspector.Fill((WeaponPurchaseButton)Inspector.Get(weapons, "_weaponPurchaseButton"));
                 _home = new GameObject("MenuAssistant").AddComponent<MenuAssistant>();
                 _home.menuMultiPanel = menu;
                 _home.weaponPanel = weapons;
                 _home.weaponSlotPanel = (GameObject)Inspector.Get(_buy, "_slotsPanel");
-                _home.maskHintPanels = LevelScene.Children<Text>(_home, 6).Select(h => h.gameObject).ToArray();
+                _home.maskHintPanels = Children<Text>(_home, 6).Select(h => h.gameObject).ToArray();
                 _home.maskTargets = MaskCanvas(menu.transform, 6);
             });
             Engine.LoadScene("Main");
