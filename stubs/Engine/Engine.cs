@@ -31,9 +31,8 @@ namespace UnityEngine
         private static readonly List<Object> _destroyQueue = new List<Object>();
         private static readonly List<Coroutine> _coroutines = new List<Coroutine>();
         private static readonly Dictionary<string, Action> _sceneBuilders = new Dictionary<string, Action>();
-        private static readonly List<SceneData> _loadedScenes = new List<SceneData>();
         private static readonly List<PendingLoad> _pendingLoads = new List<PendingLoad>();
-        private static readonly Dictionary<(Collider, Collider), bool> _touching = new Dictionary<(Collider, Collider), bool>();
+        private static readonly HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
         private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static int _creationCounter;
         private static int _assetDepth;
@@ -63,7 +62,6 @@ namespace UnityEngine
             _destroyQueue.Clear();
             _coroutines.Clear();
             _sceneBuilders.Clear();
-            _loadedScenes.Clear();
             _pendingLoads.Clear();
             _touching.Clear();
             Exceptions.Clear();
@@ -71,7 +69,6 @@ namespace UnityEngine
             _fixedAccumulator = 0f;
             _buildingScene = null;
             ActiveScene = new SceneData { name = "Untitled" };
-            _loadedScenes.Add(ActiveScene);
             Time.Reset();
             Input.Reset();
             Screen.Reset();
@@ -760,11 +757,9 @@ namespace UnityEngine
                         DestroyNow(go);
                     }
                 }
-                _loadedScenes.Clear();
                 _touching.Clear();
             }
             var scene = new SceneData { name = name };
-            _loadedScenes.Add(scene);
             if (mode == LoadSceneMode.Single)
             {
                 ActiveScene = scene;
@@ -810,10 +805,10 @@ namespace UnityEngine
             }
             foreach ((Collider a, Collider b) in now)
             {
-                string message = _touching.ContainsKey((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
+                string message = _touching.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";
                 Notify(a, b, message);
             }
-            foreach (var pair in new List<(Collider, Collider)>(_touching.Keys))
+            foreach (var pair in new List<(Collider, Collider)>(_touching))
             {
                 if (!now.Contains(pair))
                 {
@@ -824,10 +819,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (var pair in now)
-            {
-                _touching[pair] = true;
-            }
+            _touching.UnionWith(now);
         }
 
         private static void Notify(Collider a, Collider b, string message)
