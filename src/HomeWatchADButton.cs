@@ -47,10 +47,10 @@ namespace CommandoX {
             if (System.DateTime.Now.Ticks > SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks) {
                 SetLock(false);
             } else {
-                // Only minutes and seconds are shown; a wait over an hour loses its hour part, so
-                // 1h05m shows "05m:00s".
+                // Only minutes and seconds are shown; the minutes are the whole minutes left, so
+                // 1h05m shows "65m:00s".
                 _timeSpan = new System.TimeSpan(SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks - System.DateTime.Now.Ticks);
-                SetTimerText(_timeSpan.Minutes.ToString("D2") + "m:" + _timeSpan.Seconds.ToString("D2") + "s");
+                SetTimerText(((int)_timeSpan.TotalMinutes).ToString("D2") + "m:" + _timeSpan.Seconds.ToString("D2") + "s");
                 SetLock(true);
             }
         }

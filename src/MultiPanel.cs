@@ -74,10 +74,13 @@ namespace CommandoX
 				_backgroundImage.SetActive(true);
 				_mPanels[panelId].myImage.SetActive(true);
 				_mPanels[panelId].myPanel.SetActive(true);
+				// Registered once, when the first panel opens; switching straight from one open
+				// panel to another keeps that one registration.
+				if(ActivePanel < 0)
+				{
+					DortaTix.Singleton<BackButtonManager>.Instance.RegisterBackAction(ClickBackButton);
+				}
 				ActivePanel = panelId;
-				// Registration can happen again when switching straight from one open panel to
-				// another.
-				DortaTix.Singleton<BackButtonManager>.Instance.RegisterBackAction(ClickBackButton);
 			}
 			else
 			{

@@ -7,11 +7,6 @@ namespace CommandoX
     public class StoreNewIcon : MonoBehaviour
     {
         [SerializeField] private GameObject _icon;     
-        /// <summary>
-        /// Static, so it survives scene reloads: the icon is refreshed in Start only for the first
-        /// instance created in the process; later instances rely on the combo-change event alone.
-        /// </summary>
-        private static bool firstLoad = true;
 
         private void Awake()
         {
@@ -21,11 +16,8 @@ namespace CommandoX
 
         private void Start()
         {
-            if (firstLoad)
-            {
-                UpdateNewIconStatus();
-                firstLoad = false;
-            }
+            // Refreshed each time the scene loads, so the icon matches the combo on offer.
+            UpdateNewIconStatus();
         }
 
         private void OnDestroy()

@@ -79,10 +79,10 @@ namespace CommandoX
             else
             {
                 _timeSpan = new TimeSpan(Singleton<SavegameManager>.Instance.userData.playerData.storeNextWatchADTimeTicks - System.DateTime.Now.Ticks);
-                // Shows mm:ss:ff. The last field is the milliseconds divided into 60ths of a
-                // second, e.g. 500 ms gives 30. Hours are dropped, so waits of an hour or more
-                // wrap.
-                SetTimerText(string.Empty + _timeSpan.Minutes.ToString("D2") + ":" + _timeSpan.Seconds.ToString("D2") + ":" + Mathf.FloorToInt(_timeSpan.Milliseconds / 16.666666f).ToString("D2"));
+                // Shows mm:ss:ff. The minutes are the whole minutes left, so 1h05m shows 65. The
+                // last field is the milliseconds divided into 60ths of a second, e.g. 500 ms gives
+                // 30.
+                SetTimerText(string.Empty + ((int)_timeSpan.TotalMinutes).ToString("D2") + ":" + _timeSpan.Seconds.ToString("D2") + ":" + Mathf.FloorToInt(_timeSpan.Milliseconds / 16.666666f).ToString("D2"));
                 if (!_locked)
                 {
                     SetLock(true);

@@ -30,8 +30,6 @@ namespace CommandoX
                 }
             });
 
-            // This runs straight after the request, before the advert result is known.
-            Singleton<SavegameManager>.Instance.userData.playerData.Salary += Singleton<SavegameManager>.Instance.userData.dailyRewardData.day1Cash;
             AnalyticsEvent.Custom("Watch AD for Cash", new System.Collections.Generic.Dictionary<string, object>
             {
                 { "Button Position", buttonPosition }

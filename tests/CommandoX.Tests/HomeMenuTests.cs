@@ -100,7 +100,8 @@ namespace CommandoX.Tests
             Assert.False(_panels[0].myPanel.activeSelf);
             _menu.SetActivePanel(1);
             _menu.SetActivePanel(0);
-            Assert.False(_panels[1].myPanel.activeSelf);
+            _menu.SetActivePanel(1);
+            Assert.False(_panels[0].myPanel.activeSelf);
             Back();
             Assert.Equal(-1, _menu.ActivePanel);
             Assert.Empty(ran);

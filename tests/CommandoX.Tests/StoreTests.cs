@@ -28,7 +28,7 @@ namespace CommandoX.Tests
         /// </summary>
         private void BuildStore()
         {
-            Engine.Build(() =>
+            Engine.RegisterScene("Main", () =>
             {
                 Scenes.BuildMain();
                 var home = new GameObject("HomeButtons", typeof(RectTransform));
@@ -60,6 +60,7 @@ namespace CommandoX.Tests
                 Inspector.Set(_store, "_storeNewIcon", newIcon);
                 Inspector.Fill(_store);
             });
+            Engine.LoadScene("Main");
             Engine.Step();
             Engine.Step();
         }
@@ -98,6 +99,10 @@ namespace CommandoX.Tests
             Assert.Contains(combo.cashAmount.ToString("0,0"), texts);
             Assert.Contains(texts, t => t.StartsWith("Limited Edition  23H:59M:5"));
             Assert.True(_newIcon.activeSelf);
+            Player.activeComboId = -1;
+            Engine.LoadScene("Main");
+            Engine.Step();
+            Assert.False(_newIcon.activeSelf);
 
             float salary = Salary;
             var premium = _store.GetComponentInChildren<StorePremiumModeButton>();
@@ -188,18 +193,18 @@ namespace CommandoX.Tests
         {
             BuildStore();
             Assert.Equal("1,000", ((Text)Inspector.Get(_storeAD, "_cashText")).text);
-            float salary = Salary, extra = SavegameManager.Instance.userData.dailyRewardData.day1Cash;
+            float salary = Salary;
             _storeAD.Click();
             Engine.Step();
             float paid = Salary;
-            Assert.Equal(salary + 1000 + extra, paid, 0.1f);
+            Assert.Equal(salary + 1000, paid, 0.1f);
             long until = Player.storeNextWatchADTimeTicks;
             Assert.InRange(until - DateTime.Now.Ticks, 10790 * TimeSpan.TicksPerSecond, 10800 * TimeSpan.TicksPerSecond);
             Assert.True(((GameObject)Inspector.Get(_storeAD, "_lockImage")).activeSelf);
             Assert.True(((GameObject)Inspector.Get(_homeAD, "_lockObject")).activeSelf);
             Assert.False(((Button)Inspector.Get(_homeAD, "_button")).interactable);
-            Assert.StartsWith("59:5", ((Text)Inspector.Get(_storeAD, "_timerText")).text);
-            Assert.StartsWith("59m:5", ((Text)Inspector.Get(_homeAD, "_timerText")).text);
+            Assert.StartsWith("179:5", ((Text)Inspector.Get(_storeAD, "_timerText")).text);
+            Assert.StartsWith("179m:5", ((Text)Inspector.Get(_homeAD, "_timerText")).text);
 
             _storeAD.Click();
             _store.WatchADButtonClick();
@@ -212,7 +217,7 @@ namespace CommandoX.Tests
             Assert.False(((GameObject)Inspector.Get(_storeAD, "_lockImage")).activeSelf);
             Assert.True(((Button)Inspector.Get(_homeAD, "_button")).interactable);
             _homeAD.Click();
-            Assert.Equal(paid + 1000 + extra, Salary, 0.1f);
+            Assert.Equal(paid + 1000, Salary, 0.1f);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -228,7 +233,7 @@ namespace CommandoX.Tests
                 Engine.Step();
                 Assert.Contains(title, Engine.ActiveTexts());
                 Assert.Equal(0, Player.storeNextWatchADTimeTicks);
-                Assert.Equal(salary + SavegameManager.Instance.userData.dailyRewardData.day1Cash, Salary, 0.1f);
+                Assert.Equal(salary, Salary);
                 Assert.False(((GameObject)Inspector.Get(_homeAD, "_lockObject")).activeSelf);
             }
             Assert.Empty(Engine.Exceptions);
