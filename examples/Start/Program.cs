@@ -28,6 +28,12 @@ namespace CommandoX.Start
             var savegame = managers.AddComponent<SavegameManager>();
             string json = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "UserData.json"));
             JsonUtility.FromJsonOverwrite(json, savegame);
+            foreach (WeaponData.Weapon weapon in savegame.userData.weaponData.weapons)
+            {
+                // The weapon's art, which the scene holds: a blank sprite and preview mesh.
+                weapon.sprite = new Sprite();
+                weapon.mesh = Engine.Prefab(weapon.name, root => { });
+            }
             Inspector.Set(savegame, "_dontDestroyOnLoad", true);
             Keep(managers.AddComponent<GameData>());
             Keep(managers.AddComponent<Settings>());

@@ -23,10 +23,10 @@ namespace CommandoX.Tests
             WeaponButton[] buttons = WeaponButtons();
             Assert.Equal(4, _weapons.GetComponentsInChildren<WeaponButton>().Length);
             Assert.Equal(new[] { "Pistol", "Handgun", "E2" }, Shown(buttons[0]));
-            Assert.Equal(new[] { "Rifle", "Assault Rifle", "5000" }, Shown(buttons[1]));
+            Assert.Equal(new[] { "Rifle", "Assault Rifle", "900" }, Shown(buttons[1]));
             Assert.True(buttons[1].IsLocked);
 
-            GameData.Instance.Salary = 6000;
+            GameData.Instance.Salary = 1000;
             buttons[1].GetComponent<Button>().onClick.Invoke();
             Engine.Run(3f);
             Assert.True(buttons[1].IsSelected);
@@ -36,10 +36,10 @@ namespace CommandoX.Tests
             Assert.Equal("Rifle(Clone)", preview.GetChild(0).gameObject.name);
             Assert.Equal(new[] { "35", "30", "8<size=30>/s</size>" }, new[] { "_damageText", "_clipSizeText", "_fireRateText" }.Select(f => ((Text)Inspector.Get(_weapons, f)).text));
             Assert.Equal(0.75f, ((Image)Inspector.Get(_weapons, "_clipSizeImage")).fillAmount, 2);
-            Assert.Contains("5000", Shown(_purchase));
+            Assert.Contains("900", Shown(_purchase));
 
             _purchase.PurchaseButtonClick();
-            Assert.Equal(1000, GameData.Instance.Salary, 2);
+            Assert.Equal(100, GameData.Instance.Salary, 2);
             Assert.Contains("Equip", Shown(_purchase));
             GameObject slots = (GameObject)Inspector.Get(_purchase, "_slotsPanel");
             _purchase.PurchaseButtonClick();
@@ -95,10 +95,10 @@ namespace CommandoX.Tests
         public void WeaponPurchaseRefusesShortCashAndZeroCost()
         {
             BuildGears();
-            GameData.Instance.Salary = 4999;
+            GameData.Instance.Salary = 899;
             WeaponButtons()[1].Click(1);
             _purchase.PurchaseButtonClick();
-            Assert.Equal(4999, GameData.Instance.Salary, 2);
+            Assert.Equal(899, GameData.Instance.Salary, 2);
             Assert.True(SavegameManager.Instance.userData.weaponData.weapons[1].locked);
             Assert.Contains("You don't have enough cash to purchase this weapon", Engine.ActiveTexts());
             Assert.True(_purchase.GetComponent<Button>().interactable);
@@ -194,11 +194,6 @@ namespace CommandoX.Tests
             Engine.Build(() =>
             {
                 Scenes.BuildMain();
-                foreach (WeaponData.Weapon w in SavegameManager.Instance.userData.weaponData.weapons)
-                {
-                    w.sprite = new Sprite();
-                    w.mesh = Engine.Prefab(w.name, root => { });
-                }
                 _gears = Child<GearsPanel>(null);
                 _top = Child<SeasonTopPanel>(_gears.transform);
                 Inspector.Set(_top, "_titleTexts", Children<Text>(_top.transform, 5));

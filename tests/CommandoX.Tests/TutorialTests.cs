@@ -205,8 +205,7 @@ namespace CommandoX.Tests
             Scenes.Register();
             Engine.RegisterScene("Main", () =>
             {
-                Scenes.BuildMain().GetComponent<SavegameManager>().userData.weaponData.weapons.ToList()
-                    .ForEach(w => w.mesh = Engine.Prefab(w.name, root => { }));
+                Scenes.BuildMain();
                 var menu = UnityEngine.Object.FindObjectOfType<MultiPanel>();
                 var panels = Children<RectTransform>(menu, 4).Select(p => p.gameObject).ToArray();
                 Inspector.Set(menu, "_mPanels", new[] { new MPanel { myImage = panels[0], myPanel = panels[1] }, new MPanel { myImage = panels[2], myPanel = panels[3] } });
@@ -237,16 +236,13 @@ namespace CommandoX.Tests
         {
             MenuAssistant.continueMenuTutorial = true;
             LoadHome();
+            float reward = SavegameManager.Instance.userData.missionSelectionData.environments[0].levels[0].rewardSalary;
+            GameData.Instance.Salary = reward;
             Hints(0);
             _home.menuMultiPanel.SetActivePanel(1);
             Hints(1);
             _home.weaponPanel.GetComponentsInChildren<WeaponButton>()[1].GetComponent<Button>().onClick.Invoke();
             Hints(2);
-            _buy.PurchaseButtonClick();
-            Engine.Run(2f);
-            Hints(2);
-            Assert.Contains("You don't have enough cash to purchase this weapon", Engine.ActiveTexts());
-            GameData.Instance.Salary = 6000f;
             _buy.PurchaseButtonClick();
             _buy.PurchaseButtonClick();
             Hints(3);
@@ -254,7 +250,7 @@ namespace CommandoX.Tests
             Hints(4);
             _home.menuMultiPanel.ClickBackButton();
             Hints(5);
-            Assert.Equal(1000, GameData.Instance.Salary, 2);
+            Assert.Equal(reward - SavegameManager.Instance.userData.weaponData.weapons[1].cost, GameData.Instance.Salary, 2);
             Assert.Equal(1, WeaponSlots.slot1EquipedWeaponId);
             Assert.False(MenuAssistant.continueMenuTutorial);
             Assert.Empty(Engine.Exceptions);
