@@ -34,12 +34,13 @@ namespace CommandoX
         {
             gameObject.SetActive(false);
 
-            // The callback is cleared after running so a repeated HidePopup does not invoke it
-            // twice.
+            // The callback is cleared before running so a repeated HidePopup does not invoke it
+            // twice, and a popup it shows keeps its own callback.
             if (_hideCallback != null)
             {
-                _hideCallback();
+                Action hideCallback = _hideCallback;
                 _hideCallback = null;
+                hideCallback();
             }
         }
     }

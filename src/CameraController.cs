@@ -545,9 +545,9 @@ namespace CommandoX
                 currentNode++;
             }
 
-            onComplete?.Invoke();
-            // Cleared after onComplete, so IsMovingVia still reads true inside the callback.
+            // Cleared before onComplete, so a path the callback starts keeps its own coroutine.
             _moveViaCoroutine = null;
+            onComplete?.Invoke();
         }
     }
 

@@ -74,7 +74,7 @@ namespace CommandoX
                         break;
                     case 5:
                         // Unlocks the weapon at dailyRewardDay5WeaponId past day5WeaponIdStart;
-                        // that sum is not bounds-checked against the weapons array.
+                        // UpdateReward keeps that sum below the weapon count.
                         Singleton<SavegameManager>.Instance.userData.weaponData.weapons[Singleton<SavegameManager>.Instance.userData.dailyRewardData.day5WeaponIdStart + Singleton<SavegameManager>.Instance.userData.playerData.dailyRewardDay5WeaponId].locked = false;
                         AnalyticsEvent.Custom("Daily Reward Collect", new Dictionary<string, object>
                         {
@@ -141,10 +141,10 @@ namespace CommandoX
                 else
                 {
                     // Past day 5: restart at day 2 and move on to the next day-5 weapon, clamped
-                    // so it stays below the weapon count.
+                    // so that day5WeaponIdStart plus it stays below the weapon count.
                     Singleton<SavegameManager>.Instance.userData.playerData.dailyRewardStartTimeTicks = DateTime.Now.Ticks - TicksPerDay;
                     Singleton<SavegameManager>.Instance.userData.playerData.dailyRewardActiveDay = 2;
-                    Singleton<SavegameManager>.Instance.userData.playerData.dailyRewardDay5WeaponId = Mathf.Clamp(Singleton<SavegameManager>.Instance.userData.playerData.dailyRewardDay5WeaponId + 1, 0, (Singleton<SavegameManager>.Instance.userData.weaponData.weapons.Length - 1));
+                    Singleton<SavegameManager>.Instance.userData.playerData.dailyRewardDay5WeaponId = Mathf.Clamp(Singleton<SavegameManager>.Instance.userData.playerData.dailyRewardDay5WeaponId + 1, 0, (Singleton<SavegameManager>.Instance.userData.weaponData.weapons.Length - 1 - Singleton<SavegameManager>.Instance.userData.dailyRewardData.day5WeaponIdStart));
                     TodaysRewardCollected = false;
                 }
             }

@@ -25,10 +25,10 @@ namespace CommandoX
         public void SetGameOverDisplay()
         {
             // Example: start 1,000 and salary 1,750 at game over give 750 earned, shown as "750"
-            // with the "0,0" format.
+            // with the "#,0" format.
             _cashEarned = Singleton<SavegameManager>.Instance.userData.playerData.Salary - _startCash;
             
-            _missionOverEarnedCashText.text = _cashEarned.ToString("0,0");
+            _missionOverEarnedCashText.text = _cashEarned.ToString("#,0");
 
             // With the permanent doubling flag the bonus is applied at once and the ad button
             // stays hidden.
@@ -91,7 +91,7 @@ namespace CommandoX
         private void DoubleTheReward()
         {
             Singleton<SavegameManager>.Instance.userData.playerData.Salary += _cashEarned;
-            _missionOverEarnedCashText.text = _cashEarned.ToString("0,0") + "<color=white>  x2</color>";
+            _missionOverEarnedCashText.text = _cashEarned.ToString("#,0") + "<color=white>  x2</color>";
             SetWatchAD2XButtonDisplay(false);
         }
 

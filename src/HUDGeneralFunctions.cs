@@ -259,9 +259,11 @@ namespace CommandoX
 			RunningPanel.ShowHUDPanel(true);
 			if (_bottomPopupHideCallback != null)
 			{
-				_bottomPopupHideCallback();
-				// The callback is cleared after it runs, so it fires at most once per popup.
+				// The callback is cleared before it runs, so it fires at most once per popup and a
+				// popup it shows keeps its own callback.
+				Action hideCallback = _bottomPopupHideCallback;
 				_bottomPopupHideCallback = null;
+				hideCallback();
 			}
 		}
 	}

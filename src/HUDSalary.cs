@@ -23,8 +23,8 @@ namespace CommandoX
 
         private void SetSalaryText(float salary)
         {
-            // The "0,0" format adds group separators and rounds away any fraction the Lerp leaves.
-            _salaryText.text = salary.ToString("0,0");
+            // The "#,0" format adds group separators and rounds away any fraction the Lerp leaves.
+            _salaryText.text = salary.ToString("#,0");
             
         }
     }

@@ -144,13 +144,11 @@ namespace CommandoX
 			{
 				FailMission();
 			}
-
-			if (TimePassed > _completionTime)
+			else if (TimePassed > _completionTime)
 			{
 				FailMission();
 			}
-
-			if (_compulsoryObjectives.Length > 0)
+			else if (_compulsoryObjectives.Length > 0)
 			{
 				if (CompulsoryObjectivesCompleted())
 				{

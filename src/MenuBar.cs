@@ -23,7 +23,7 @@ namespace CommandoX {
         }
 
         private void SetSalaryText(float salary) {
-            _salaryText.text = salary.ToString("0,0");
+            _salaryText.text = salary.ToString("#,0");
         }
 
         private void SetStarsText() {

@@ -63,7 +63,7 @@ namespace CommandoX {
                 targetPos = new Vector2(_optionDropdownTransform.anchoredPosition.x, 0f);
             }
 
-            while (Mathf.Abs(_optionDropdownTransform.localPosition.y - targetPos.y) > 0.1f) {
+            while (Mathf.Abs(_optionDropdownTransform.anchoredPosition.y - targetPos.y) > 0.1f) {
                 _optionDropdownTransform.anchoredPosition = Vector2.Lerp(_optionDropdownTransform.anchoredPosition, targetPos, Time.deltaTime * speed);
                 yield return null;
             }

@@ -35,15 +35,15 @@ namespace CommandoX
 
         private void OnDialogClose()
         {
-            // The callback is cleared before the listener is removed, so it runs at most once per
-            // ShowDialog.
+            // The listener is removed and the callback cleared before it runs, so it runs at most
+            // once per ShowDialog, and a dialog it shows keeps its own listener and callback.
+            Dialog.event_OnClose.RemoveListener(OnDialogClose);
             if (_onDialogClose != null)
             {
-                _onDialogClose();
+                Action onDialogClose = _onDialogClose;
                 _onDialogClose = null;
+                onDialogClose();
             }
-
-            Dialog.event_OnClose.RemoveListener(OnDialogClose);
         }
     }
 }

@@ -85,7 +85,10 @@ namespace CommandoX
             yield return null;
             missionObjectives[0].gameObject.SetActive(false);
             missionObjectives[1].gameObject.SetActive(false);
-            missionObjectives[2].gameObject.SetActive(false);
+            if (missionObjectives[2])
+            {
+                missionObjectives[2].gameObject.SetActive(false);
+            }
 
             inputController.DisableInput();
 

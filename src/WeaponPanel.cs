@@ -149,8 +149,9 @@ namespace CommandoX
         {
             float targetDamage = damage;
             // Each frame eases a fraction of the remaining gap at 5 per second and stops within
-            // 0.01; for example 10 toward 50 at 60 fps becomes about 13.3 after one frame.
-            while (Mathf.Abs(currentDamage - damage) > 0.01f)
+            // 0.01; for example 10 toward 50 at 60 fps becomes about 13.3 after one frame. The
+            // first frame always draws, so a start already at the target still shows it.
+            do
             {
                 currentDamage = Mathf.Lerp(currentDamage, targetDamage, Time.deltaTime * 5);
 
@@ -159,6 +160,7 @@ namespace CommandoX
                 _damageImage.fillAmount = currentDamage / maxDamage;
                 yield return null;
             }
+            while (Mathf.Abs(currentDamage - damage) > 0.01f);
 
             _setDamageCoroutine = null;
         }
@@ -166,7 +168,7 @@ namespace CommandoX
         private IEnumerator SetClipSizeCoroutine(float currentClipSize, int clipSize, int maxClipSize)
         {
             float targetClipSize = clipSize;
-            while (Mathf.Abs(currentClipSize - clipSize) > 0.01f)
+            do
             {
                 currentClipSize = Mathf.Lerp(currentClipSize, targetClipSize, Time.deltaTime * 5);
 
@@ -174,6 +176,7 @@ namespace CommandoX
                 _clipSizeImage.fillAmount = currentClipSize / maxClipSize;
                 yield return null;
             }
+            while (Mathf.Abs(currentClipSize - clipSize) > 0.01f);
 
             _setClipSizeCoroutine = null;
         }
@@ -181,7 +184,7 @@ namespace CommandoX
         private IEnumerator SetFireRateCoroutine(float currentFireRate, int fireRate, int maxFireRate)
         {
             float targetFireRate = fireRate;
-            while (Mathf.Abs(currentFireRate - fireRate) > 0.01f)
+            do
             {
                 currentFireRate = Mathf.Lerp(currentFireRate, targetFireRate, Time.deltaTime * 5);
 
@@ -189,6 +192,7 @@ namespace CommandoX
                 _fireRateImage.fillAmount = currentFireRate / maxFireRate;
                 yield return null;
             }
+            while (Mathf.Abs(currentFireRate - fireRate) > 0.01f);
 
             _setFireRateCoroutine = null;
         }

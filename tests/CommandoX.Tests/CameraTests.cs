@@ -138,6 +138,13 @@ namespace CommandoX.Tests
             Assert.Equal(0f, Inspector.Get(level.Level, "_levelStartTime"));
             Assert.Equal(CamType.Follow2, TypeOf(level));
             AssertFollows(level);
+
+            int done = 0;
+            level.Camera.MoveCameraVia(nodes, false, () => level.Camera.MoveCameraVia(nodes, false, () => done++));
+            Engine.Run(4f);
+            Assert.True(done == 0 && level.Camera.IsMovingVia);
+            Engine.Run(3f);
+            Assert.True(done == 1 && !level.Camera.IsMovingVia);
             Assert.Empty(Engine.Exceptions);
         }
     }

@@ -78,7 +78,7 @@ namespace CommandoX.Tests
         [InlineData(5, 5.5, 0, 6, 0, 5)]
         [InlineData(5, 7.0, 0, 2, 0, 1)]
         [InlineData(6, 6.5, 1, 2, 2, 1)]
-        [InlineData(6, 6.5, 3, 2, 3, 1)]
+        [InlineData(6, 6.5, 2, 2, 2, 1)]
         public void RewardDayFollowsTheSavedStartTime(int day, double daysAgo, int weapon, int newDay, int newWeapon, int daysSinceStart)
         {
             Engine.Build(() => Scenes.BuildMain());

@@ -28,6 +28,8 @@ namespace CommandoX.Tests
 
             GameData.Instance.Salary = 1000;
             buttons[1].GetComponent<Button>().onClick.Invoke();
+            Engine.Step();
+            buttons[1].GetComponent<Button>().onClick.Invoke();
             Engine.Run(3f);
             Assert.True(buttons[1].IsSelected);
             Assert.False(buttons[0].IsSelected);

@@ -141,6 +141,11 @@ namespace CommandoX.Tests
             popup.CloseDialog();
             Assert.Equal(1, closed);
             Assert.False(Application.quitRequested);
+            DialogCanvas.Instance.ShowPopupTextDialog("One", "", () => DialogCanvas.Instance.ShowPopupTextDialog("Two", "", () => closed++));
+            popup.CloseDialog();
+            Assert.True(popup.gameObject.activeSelf);
+            popup.CloseDialog();
+            Assert.Equal(2, closed);
 
             DialogCanvas.Instance.OpenRateDialog();
             var rate = UnityEngine.Object.FindObjectOfType<RateDialog>();

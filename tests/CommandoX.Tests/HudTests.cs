@@ -181,6 +181,12 @@ namespace CommandoX.Tests
             popup.HidePopup();
             Assert.Equal(1, hidden);
             Assert.DoesNotContain("Go", Engine.ActiveTexts());
+
+            HUDGeneralFunctions.Instance.ShowBottomPopupText("One", hideCallback: () => HUDGeneralFunctions.Instance.ShowBottomPopupText("Two", hideCallback: () => hidden++));
+            HUDGeneralFunctions.Instance.HideBottomPopupText();
+            Assert.Contains("Two", Engine.ActiveTexts());
+            HUDGeneralFunctions.Instance.HideBottomPopupText();
+            Assert.Equal(2, hidden);
         }
     }
 }

@@ -168,6 +168,20 @@ namespace CommandoX.Tests
         }
 
         [Fact]
+        public void DyingAsTheLastCheckpointIsReachedOnlyFailsTheMission()
+        {
+            LevelScene level = Play();
+            int ends = 0;
+            level.Level.event_BeforeMissionComplete.AddListener(passed => ends++);
+            level.Player.transform.position = level.Checkpoints[0].transform.position;
+            level.Health.Deal(1000f);
+            Engine.Run(1f);
+            Assert.Equal(1, ends);
+            Assert.Equal(Level.Status.Failed, level.Level.MissionStatus);
+            Assert.True(GameData.Instance.Salary < 1f && Data.environments[0].activeLevel == 0);
+        }
+
+        [Fact]
         public void CashEarnedIsDoubledOnceByAFinishedAdAndTheButtonsLeave()
         {
             LevelScene level = Play(1, Cash);

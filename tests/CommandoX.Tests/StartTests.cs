@@ -20,7 +20,7 @@ namespace CommandoX.Tests
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
             Assert.NotNull(SavegameManager.Instance);
             Assert.Empty(Engine.Exceptions);
-            string salary = GameData.Instance.Salary.ToString("0,0");
+            string salary = GameData.Instance.Salary.ToString("#,0");
             Assert.Contains(salary, Engine.ActiveTexts());
             Assert.Contains(GameData.Instance.TotalStarsCollected.ToString(), Engine.ActiveTexts());
 
@@ -30,7 +30,7 @@ namespace CommandoX.Tests
             Scenes.Register();
             Engine.LoadScene("Main");
             Engine.Run(3f);
-            Assert.Contains((float.Parse(salary.Replace(",", "")) + 1234).ToString("0,0"), Engine.ActiveTexts());
+            Assert.Contains((float.Parse(salary.Replace(",", "")) + 1234).ToString("#,0"), Engine.ActiveTexts());
             Assert.Contains(Engine.ActiveTexts(), t => t.StartsWith("Season 1: "));
         }
     }

@@ -287,6 +287,16 @@ namespace CommandoX.Tests
         }
 
         [Fact]
+        public void WithoutAThirdObjectiveTheFightIsSkipped()
+        {
+            LoadTraining();
+            _t.missionObjectives[2] = null;
+            PlayToHealing();
+            Close("Some objects in the environment can be exploded");
+            Assert.Empty(Engine.Exceptions);
+        }
+
+        [Fact]
         public void MaskCoversItsTargetWithTheOffsetAboveTheUpperSiblingAndFadesIn()
         {
             LoadHome();
