@@ -42,7 +42,7 @@ namespace CommandoX
             while (_backButtonActions.Count > 0)
             {
                 action = _backButtonActions[_backButtonActions.Count - 1];
-                _backButtonActions.Remove(action);
+                _backButtonActions.RemoveAt(_backButtonActions.Count - 1);
                 try
                 {
                     action();

@@ -116,7 +116,7 @@ namespace CommandoX
         {
 
             _camera = GetComponent<Camera>();
-            _previousTargetPos = transform.position;
+            _previousTargetPos = _targetTransform.position;
             // Replaces the inspector value of _frontLookDistance once Start runs.
             _frontLookDistance = 1;
             _updateCam = true;
@@ -544,6 +544,9 @@ namespace CommandoX
                 }
                 currentNode++;
             }
+
+            if (endAtCharacter)
+                Destroy(cutSceneNodes[cutSceneNodes.Length - 1].gameObject);
 
             // Cleared before onComplete, so a path the callback starts keeps its own coroutine.
             _moveViaCoroutine = null;

@@ -69,8 +69,8 @@ namespace CommandoX
 
 					Singleton<MissionFilledImageManager>.Instance.OnFilledImageTriggerActionComplete();
 				}
+				_inTrigger = true;
 			}
-            _inTrigger = true;
 		}
 	}
 }

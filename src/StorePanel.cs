@@ -167,6 +167,7 @@ namespace CommandoX
             SavegameManager.Instance.userData.storePanelData.combos[a].used = true;
             SavegameManager.Instance.userData.playerData.activeComboId = -1;
             UpdateComboButtonDisplay();
+            _storeNewIcon.UpdateNewIconStatus();
             break;
           }
         }

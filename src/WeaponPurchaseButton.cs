@@ -35,6 +35,9 @@ namespace CommandoX {
         private int _slot01ActiveWeaponImage = 0;
         private int _slot02ActiveWeaponImage = 0;
 
+        private Coroutine _slot01Slide;
+        private Coroutine _slot02Slide;
+
         /// <summary>
         /// Hides the slot panel, styles the button as buy or equip, and refreshes the slot images
         /// without animation.
@@ -112,10 +115,12 @@ namespace CommandoX {
 
             WeaponSlots.slot1EquipedWeaponId = _weaponId;
 
-            // Stops a slide still running from an earlier click so two coroutines never move the
-            // same images.
-            StopAllCoroutines();
-            StartCoroutine(SetSlotWeaponSprites(1));
+            // Stops this slot's slide still running from an earlier click so two coroutines never
+            // move the same images; the other slot's slide goes on.
+            if (_slot01Slide != null) {
+                StopCoroutine(_slot01Slide);
+            }
+            _slot01Slide = StartCoroutine(SetSlotWeaponSprites(1));
         }
 
         public void Slot02ButtonClick() {
@@ -125,8 +130,10 @@ namespace CommandoX {
 
             WeaponSlots.slot2EquipedWeaponId = _weaponId;
 
-            StopAllCoroutines();
-            StartCoroutine(SetSlotWeaponSprites(2));
+            if (_slot02Slide != null) {
+                StopCoroutine(_slot02Slide);
+            }
+            _slot02Slide = StartCoroutine(SetSlotWeaponSprites(2));
         }
 
         /// <summary>
@@ -207,7 +214,7 @@ namespace CommandoX {
             }
 
             // Leaves the result visible for 1.5 s before closing the slot panel.
-            yield return new WaitForSeconds(1.5f);
+            yield return new WaitForSecondsRealtime(1.5f);
             _slotsPanel.SetActive(false);
         }
     }
