@@ -34,7 +34,7 @@ namespace CommandoX
 
 			// The copy sits just after the original, so the two panels can swap roles during a
 			// slide.
-			GameObject tmpClone = GameObject.Instantiate(_seasonPanelObject, _seasonPanelObject.transform.parent, false) as GameObject;
+			GameObject tmpClone = GameObject.Instantiate(_seasonPanelObject, _seasonPanelObject.transform.parent, false);
 			tmpClone.transform.SetSiblingIndex(_seasonPanelObject.transform.GetSiblingIndex() + 1);
 			
 
@@ -111,7 +111,7 @@ namespace CommandoX
 			{
 				_seasonPanels[_activeSeasonPanel].SetActiveLevel(SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel);
 				// For 5 levels with level 1 chosen, this gives 0.25 and a scroll position of 0.75.
-				float normalizedLevel = (float)SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel / ((float)SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.levels.Length - 1f);
+				float normalizedLevel = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel / (SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.levels.Length - 1f);
 				_seasonPanels[_activeSeasonPanel].SetNormalizedScrollPosition(1f - normalizedLevel);
 			}
 		}

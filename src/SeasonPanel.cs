@@ -41,7 +41,7 @@ namespace CommandoX
 			
 			for(int i=0; i<levelSelectButtons.Length; i++)
 			{
-				GameObject instance = (GameObject)Instantiate(prefab.gameObject, buttonsContainer);
+				GameObject instance = Instantiate(prefab.gameObject, buttonsContainer);
 				levelSelectButtons[i] = instance.GetComponent<LevelSelectButton>();
 				levelSelectButtons[i].SetSelected(false);
 				// The index is copied into a local so each listener keeps its own value instead of

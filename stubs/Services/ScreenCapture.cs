@@ -25,7 +25,7 @@ namespace UnityEngine
             {
                 Directory.CreateDirectory(folder);
             }
-            File.WriteAllBytes(path, (byte[])s_BlankPng.Clone());
+            File.WriteAllBytes(path, s_BlankPng);
         }
     }
 }
