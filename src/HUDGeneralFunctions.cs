@@ -230,7 +230,7 @@ namespace CommandoX
 		void PlayGame()
 		{
 	
-			GameObject loadingScreenInstance = Instantiate(_loadingPrefab);
+			Instantiate(_loadingPrefab);
 		}
 
 		public void ShowBottomPopupText(string text, bool hideHUD = true, bool blockRaycast = true, Action hideCallback = null)

@@ -36,11 +36,11 @@ namespace CommandoX
 
             if (seconds < 10)
             {
-                return string.Empty + minutes + ":0" + seconds;
+                return minutes + ":0" + seconds;
             }
             else
             {
-                return string.Empty + minutes + ":" + seconds;
+                return minutes + ":" + seconds;
             }
         }
     }

@@ -86,9 +86,9 @@ namespace CommandoX
             else
             {
                 if (seconds < 10)
-                    return "" + minutes + ":" + "0" + seconds;
+                    return minutes + ":" + "0" + seconds;
                 else
-                    return "" + minutes + ":" + seconds;
+                    return minutes + ":" + seconds;
             }
         }
     }

@@ -40,7 +40,7 @@ namespace CommandoX
         public void Click()
         {
             AkSoundEngine.PostEvent("Play_PlayButton", gameObject);
-            GameObject loading = Instantiate(_loadingPrefab);
+            Instantiate(_loadingPrefab);
         }
     }
 }

@@ -82,7 +82,7 @@ namespace CommandoX
                 // Shows mm:ss:ff. The minutes are the whole minutes left, so 1h05m shows 65. The
                 // last field is the milliseconds divided into 60ths of a second, e.g. 500 ms gives
                 // 30.
-                SetTimerText(string.Empty + ((int)_timeSpan.TotalMinutes).ToString("D2") + ":" + _timeSpan.Seconds.ToString("D2") + ":" + Mathf.FloorToInt(_timeSpan.Milliseconds / 16.666666f).ToString("D2"));
+                SetTimerText(((int)_timeSpan.TotalMinutes).ToString("D2") + ":" + _timeSpan.Seconds.ToString("D2") + ":" + Mathf.FloorToInt(_timeSpan.Milliseconds / 16.666666f).ToString("D2"));
                 if (!_locked)
                 {
                     SetLock(true);

@@ -188,7 +188,7 @@ namespace CommandoX
             {
                 currentFireRate = Mathf.Lerp(currentFireRate, targetFireRate, Time.deltaTime * 5);
 
-                _fireRateText.text = "" + Mathf.RoundToInt(currentFireRate) + "<size=30>/s</size>";
+                _fireRateText.text = Mathf.RoundToInt(currentFireRate) + "<size=30>/s</size>";
                 _fireRateImage.fillAmount = currentFireRate / maxFireRate;
                 yield return null;
             }

@@ -124,7 +124,7 @@ namespace CommandoX
 
         private void SetSlot02Clip()
         {
-            _slot02ClipText.text = _characterMotor.Weapons[slot2EquipedWeaponId].Gun.Clip + "/" + "<size=20>" + _characterMotor.Weapons[slot2EquipedWeaponId].Gun.ClipSize + "</size>";
+            _slot02ClipText.text = _characterMotor.Weapons[slot2EquipedWeaponId].Gun.Clip + "/<size=20>" + _characterMotor.Weapons[slot2EquipedWeaponId].Gun.ClipSize + "</size>";
         }
     }
 }
