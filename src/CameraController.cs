@@ -97,7 +97,7 @@ namespace CommandoX
         /// Becomes false only when the path coroutine reaches its end. While a path runs, this
         /// stays true.
         /// </summary>
-        public bool IsMovingVia => !ReferenceEquals(_moveViaCoroutine, null);
+        public bool IsMovingVia => _moveViaCoroutine != null;
 
         /// <summary>
         /// The camera's yaw and pitch are held on a separate pivot GameObject. The camera is then
@@ -259,7 +259,7 @@ namespace CommandoX
         {
             // Starting a new path cancels the running one. The cancelled path's onComplete never
             // runs.
-            if (ReferenceEquals(_moveViaCoroutine, null) == false)
+            if (_moveViaCoroutine != null)
                 StopCoroutine(_moveViaCoroutine);
             _moveViaCoroutine = StartCoroutine(MoveViaCoroutine(cutSceneNodes, endAtCharacter, onComplete));
         }
@@ -297,17 +297,17 @@ namespace CommandoX
         {
             // Smoothing uses unscaled time, but the rotation below is multiplied by timeScale. A
             // timeScale of 0 therefore freezes turning while smoothing continues.
-            _mouseDelta = Vector2.Lerp(_mouseDelta, mouseDelta, UnityEngine.Time.unscaledDeltaTime * 20);
+            _mouseDelta = Vector2.Lerp(_mouseDelta, mouseDelta, Time.unscaledDeltaTime * 20);
             // 0.02 acts as a dead zone for small input.
             if (Mathf.Abs(_mouseDelta.x) > 0.02f || Mathf.Abs(_mouseDelta.y) > 0.02f)
             {
                 _rotationTimer = 3;
-                _controllerTransform.Rotate(UnityEngine.Vector3.up * _mouseDelta.x * 3f * UnityEngine.Time.timeScale, UnityEngine.Space.World);
+                _controllerTransform.Rotate(Vector3.up * _mouseDelta.x * 3f * Time.timeScale, Space.World);
                 var f = Vector3.Dot(Vector3.up, _controllerTransform.forward);
                 // Pitch is applied only inside the cosine band, or when the input moves the pivot
                 // back toward it.
                 if ((f > minAngleCos && f < maxAngleCos) || (f < minAngleCos && _mouseDelta.y > 0) || (f > maxAngleCos && _mouseDelta.y < 0))
-                    _controllerTransform.Rotate(-UnityEngine.Vector3.right * _mouseDelta.y * 3f * UnityEngine.Time.timeScale, UnityEngine.Space.Self);
+                    _controllerTransform.Rotate(-Vector3.right * _mouseDelta.y * 3f * Time.timeScale, Space.Self);
             }
             else if (_rotationTimer > 0)
                 _rotationTimer -= deltaTime;
@@ -386,8 +386,8 @@ namespace CommandoX
 
         void UpdateCamFollow2(float deltaTime)
         {
-            _targetForward = (_targetTransform.forward);
-            _targetForward.y = (0);
+            _targetForward = _targetTransform.forward;
+            _targetForward.y = 0;
             _targetForward.Normalize();
             // Eases the look-ahead point so sudden turns do not jerk the aim.
             _currentTargetForward = Vector3.Lerp(_currentTargetForward, _targetForward, deltaTime * 1);
@@ -403,8 +403,8 @@ namespace CommandoX
 
         private void UpdateCamCharacter(float deltaTime)
         {
-            _targetForward = (_targetTransform.forward);
-            _targetForward.y = (0);
+            _targetForward = _targetTransform.forward;
+            _targetForward.y = 0;
             _targetForward.Normalize();
             _currentTargetForward = Vector3.Lerp(_currentTargetForward, _targetForward, deltaTime * 1);
 
@@ -421,7 +421,7 @@ namespace CommandoX
                 _backwardDirection = _backwardDirectionTarget;
                 // Instant mode ends once the camera faces within about 2.6° (a dot of 0.999) of
                 // the target direction, or when movement input arrives.
-                if (Vector3.Dot(_backwardDirection, -this.transform.forward) > 0.999f || _mobileController.HasMovement)
+                if (Vector3.Dot(_backwardDirection, -transform.forward) > 0.999f || _mobileController.HasMovement)
                     _settingInstantCamera = false;
             }
             else
@@ -472,8 +472,8 @@ namespace CommandoX
 
                 var endCutSceneNodeObj = new GameObject("CamMoveViaLastNode");
                 var endCutSceneNode = endCutSceneNodeObj.AddComponent<CutSceneNode>();
-                _targetForward = (_targetTransform.forward);
-                _targetForward.y = (0);
+                _targetForward = _targetTransform.forward;
+                _targetForward.y = 0;
                 _targetForward.Normalize();
                 // Snapped rather than eased, so the end node matches the Default-style rest pose
                 // exactly.

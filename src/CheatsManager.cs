@@ -21,7 +21,7 @@ namespace CommandoX
             }
             else
             {
-                Object.Instantiate(_cheatsCanvasPrefab);
+                Instantiate(_cheatsCanvasPrefab);
                 _clickCount = 0;
             }
         }

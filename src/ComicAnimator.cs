@@ -43,7 +43,7 @@ namespace CommandoX
         private void Update()
         {
             // Drifts the camera forward every frame, including while a page is fading.
-            targetCamera.transform.position += Vector3.forward * Time.deltaTime * speedMultiplier;
+            targetCamera.position += Vector3.forward * Time.deltaTime * speedMultiplier;
         }
 
         public void SkipToNextPage()
@@ -131,7 +131,7 @@ namespace CommandoX
             _comicPages[_activePage].gameObject.SetActive(true);
             _comicPageDialogues[_activePage].gameObject.SetActive(true);
 
-            targetCamera.transform.position = _comicPages[_activePage].GetStartTargetPos();
+            targetCamera.position = _comicPages[_activePage].GetStartTargetPos();
         }
 
         private IEnumerator ChangeBlackImageColorTo(float alpha, float fadeSpeed)

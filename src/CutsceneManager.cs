@@ -26,7 +26,7 @@ namespace CommandoX
 			DortaTix.Singleton<HUDGeneralFunctions>.Instance.RunningPanel.ShowHUDAndDialogPanel(false);
 			// Nodes come back in hierarchy order, so the order of child objects sets the camera's
 			// path. Inactive children are skipped.
-			_cutSceneNodes = this.GetComponentsInChildren<CutSceneNode>();
+			_cutSceneNodes = GetComponentsInChildren<CutSceneNode>();
 			_cameraController.MoveCameraVia(_cutSceneNodes, _endAtCharacter, OnCameraMoveViaComplete);
 		}
 

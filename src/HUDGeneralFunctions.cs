@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DortaTix;
-using CommandoX;
 
 namespace CommandoX
 {

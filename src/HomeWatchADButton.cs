@@ -25,7 +25,7 @@ namespace CommandoX {
 
         public void Click() {
             // The ad becomes available only once the saved next-allowed time has passed.
-            if (System.DateTime.Now.Ticks > SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks) {
+            if (DateTime.Now.Ticks > SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks) {
                 WatchADForCash.Instance.WatchADNow("Home");
             }
         }
@@ -44,12 +44,12 @@ namespace CommandoX {
         }
 
         private void UpdateLockStatus() {
-            if (System.DateTime.Now.Ticks > SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks) {
+            if (DateTime.Now.Ticks > SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks) {
                 SetLock(false);
             } else {
                 // Only minutes and seconds are shown; the minutes are the whole minutes left, so
                 // 1h05m shows "65m:00s".
-                _timeSpan = new System.TimeSpan(SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks - System.DateTime.Now.Ticks);
+                _timeSpan = new TimeSpan(SavegameManager.Instance.userData.playerData.storeNextWatchADTimeTicks - DateTime.Now.Ticks);
                 SetTimerText(((int)_timeSpan.TotalMinutes).ToString("D2") + "m:" + _timeSpan.Seconds.ToString("D2") + "s");
                 SetLock(true);
             }

@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DortaTix;
-using CommandoX;
 
 namespace CommandoX
 {
@@ -250,7 +249,7 @@ namespace CommandoX
 				// Both eases finish at about the same time only after the slower one does; the
 				// panel slide takes about 0.4 s (rate 2.5) and the title bar about 0.2 s (rate 5).
 				// Unscaled time keeps them moving when timeScale is zero.
-				yield return (null);
+				yield return null;
 			}
 			_seasonPanels[_lastActivePanel].panel.gameObject.SetActive(false);
 			// The title bar snaps back to zero here, and the titles are refilled below for the new

@@ -76,7 +76,7 @@ namespace CommandoX
 		/// Gets the active environement data.
 		/// </summary>
 		/// <value>The active environement data.</value>
-		public MissionSelectionData.EnvironmentData ActiveEnvironementData
+		public EnvironmentData ActiveEnvironementData
 		{
 			// activeEnvironment must index environments; the default 0 throws if environments is
 			// empty.

@@ -22,7 +22,7 @@ namespace CommandoX
         public void Click()
         {
             HUDGeneralFunctions.Instance.PauseGame();
-            AkSoundEngine.PostEvent("GamePause", this.gameObject);
+            AkSoundEngine.PostEvent("GamePause", gameObject);
         }
     }
 }

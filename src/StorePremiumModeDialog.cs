@@ -8,11 +8,6 @@ namespace CommandoX
         [SerializeField] private DortaTix.Dialog _dialog;
         [SerializeField] private StorePremiumModePurchaseButton _premiumModePurchaseButton;
 
-        public StorePremiumModeDialog()
-        {
-
-        }
-
         /// <summary>
         /// Sets the price label before opening so the dialog never shows a stale price. The string
         /// is shown as given, so the caller supplies it already localized.

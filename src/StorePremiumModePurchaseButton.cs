@@ -10,11 +10,6 @@ namespace CommandoX
     {
         [SerializeField] private Text _costText;
 
-        public StorePremiumModePurchaseButton()
-        {
-
-        }
-
         /// <summary>
         /// Shows the string unchanged; formatting and currency symbol come from the caller.
         /// </summary>

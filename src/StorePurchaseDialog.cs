@@ -14,11 +14,6 @@ namespace CommandoX
         [SerializeField] private Salary _salaryPanel;
         [SerializeField] private Combo _comboPanel;
 
-        public StorePurchaseDialog()
-        {
-
-        }
-
         /// <summary>
         /// Picks one of three result panels by matching productId with ordinal comparison, premium
         /// first, then salary bonuses, then combos. The first match wins and returns. A successful

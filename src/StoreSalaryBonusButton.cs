@@ -12,11 +12,6 @@ namespace CommandoX
         [SerializeField] private Text _salaryText;
         [SerializeField] private Text _costText;
 
-        public StoreSalaryBonusButton()
-        {
-
-        }
-
         public void SetImage(Sprite sprite)
         {
             _image.sprite = sprite;

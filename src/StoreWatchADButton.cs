@@ -19,11 +19,6 @@ namespace CommandoX
         /// </summary>
         private bool _locked = true;
 
-        public StoreWatchADButton()
-        {
-
-        }
-
         private void Start()
         {
             UpdateLockStatus();
@@ -78,7 +73,7 @@ namespace CommandoX
             }
             else
             {
-                _timeSpan = new TimeSpan(Singleton<SavegameManager>.Instance.userData.playerData.storeNextWatchADTimeTicks - System.DateTime.Now.Ticks);
+                _timeSpan = new TimeSpan(Singleton<SavegameManager>.Instance.userData.playerData.storeNextWatchADTimeTicks - DateTime.Now.Ticks);
                 // Shows mm:ss:ff. The minutes are the whole minutes left, so 1h05m shows 65. The
                 // last field is the milliseconds divided into 60ths of a second, e.g. 500 ms gives
                 // 30.

@@ -98,7 +98,7 @@ namespace CommandoX {
                     // panel.
                     SetPurchaseDisplay(_weaponId, _locked, _purchaseCost);
 
-                    AkSoundEngine.PostEvent("Play_CashRegister", this.gameObject);
+                    AkSoundEngine.PostEvent("Play_CashRegister", gameObject);
                 } else {
                     DialogCanvas.Instance.ShowPopupTextDialog(SavegameManager.Instance.userData.weaponData.weapons[_weaponId].name, "You don't have enough cash to purchase this weapon", null);
                 }
