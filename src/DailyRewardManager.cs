@@ -18,8 +18,7 @@ namespace CommandoX
 
         public long TicksPerDay
         {
-            // 10,000,000 ticks per second times 86,400 seconds.
-            get { return 864000000000; }// 1 day in ticks
+            get { return TimeSpan.TicksPerDay; }
         }
 
         public bool TodaysRewardCollected
