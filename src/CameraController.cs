@@ -143,23 +143,23 @@ namespace CommandoX
                 _targetLayer = _targetTransform.gameObject.layer;
                 _targetCollders = _targetTransform.GetComponentsInChildren<Collider>();
                 _colliderGameObjects.Clear();
-                int acceptCollider = 0;
+                int alreadyListed = 0;
                 for (int i = 0; i < _targetCollders.Length; i++)
                 {
                     if (_targetCollders[i].isTrigger)
                         break;
-                    acceptCollider = 0;
+                    alreadyListed = 0;
                     for (int j = 0; j < _colliderGameObjects.Count; j++)
                     {
                         if(_targetCollders[i].gameObject == _colliderGameObjects[j])
                         {
                             // 100 marks the GameObject as already listed, so each GameObject is
                             // added only once.
-                            acceptCollider = 100;
+                            alreadyListed = 100;
                             break;
                         }
                     }
-                    if(acceptCollider != 100)
+                    if(alreadyListed != 100)
                         _colliderGameObjects.Add(_targetCollders[i].gameObject);
                 }
             }
@@ -303,10 +303,10 @@ namespace CommandoX
             {
                 _rotationTimer = 3;
                 _controllerTransform.Rotate(Vector3.up * _mouseDelta.x * 3f * Time.timeScale, Space.World);
-                var f = Vector3.Dot(Vector3.up, _controllerTransform.forward);
+                var angleCos = Vector3.Dot(Vector3.up, _controllerTransform.forward);
                 // Pitch is applied only inside the cosine band, or when the input moves the pivot
                 // back toward it.
-                if ((f > minAngleCos && f < maxAngleCos) || (f < minAngleCos && _mouseDelta.y > 0) || (f > maxAngleCos && _mouseDelta.y < 0))
+                if ((angleCos > minAngleCos && angleCos < maxAngleCos) || (angleCos < minAngleCos && _mouseDelta.y > 0) || (angleCos > maxAngleCos && _mouseDelta.y < 0))
                     _controllerTransform.Rotate(-Vector3.right * _mouseDelta.y * 3f * Time.timeScale, Space.Self);
             }
             else if (_rotationTimer > 0)
@@ -512,8 +512,8 @@ namespace CommandoX
                 // Dividing by segment length keeps world speed constant. For example, node speed 2
                 // over 20 units gives t += deltaTime, so the segment lasts 1 s. A node speed of 0
                 // leaves t at 0 and the path never finishes.
-                var tMax = (cutSceneNodes[currentNode + 1].transform.position - cutSceneNodes[currentNode].transform.position).magnitude;
-                var speed = cutSceneNodes[currentNode].speed / tMax;
+                var segmentLength = (cutSceneNodes[currentNode + 1].transform.position - cutSceneNodes[currentNode].transform.position).magnitude;
+                var speed = cutSceneNodes[currentNode].speed / segmentLength;
                 bool continueloop = true;
 
                 // The delay belongs to the segment's starting node, so the last node's delay is

@@ -22,12 +22,12 @@ namespace CommandoX
         {
             // Bars are parented under this manager; their position is then driven each frame by
             // HUDFilledImage from the injected camera.
-            var pObj = _enemyHealthBarPool.GetFromPool(Vector3.zero, Quaternion.identity, transform);
+            var poolObject = _enemyHealthBarPool.GetFromPool(Vector3.zero, Quaternion.identity, transform);
 
-            var hb = pObj.GetComponent<HUDFilledImage>();
-            hb.SetTargetCamera(_targetCamera);
+            var healthBar = poolObject.GetComponent<HUDFilledImage>();
+            healthBar.SetTargetCamera(_targetCamera);
 
-            return hb;
+            return healthBar;
         }
     }
 }

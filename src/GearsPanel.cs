@@ -85,10 +85,10 @@ namespace CommandoX
         }
 
         /// <summary>
-        /// pos is 1 to slide the new page in from the right and -1 from the left; the old page
+        /// direction is 1 to slide the new page in from the right and -1 from the left; the old page
         /// leaves toward the opposite side.
         /// </summary>
-        private IEnumerator SetActiveSeason(int pos = 1)
+        private IEnumerator SetActiveSeason(int direction = 1)
         {
             // Only two pages exist, so the other index is always the page being left.
             int _lastActivePanel;
@@ -109,8 +109,8 @@ namespace CommandoX
                 continueLoop = false;
                 // The loop draws once more after timer reaches 1, so both panels land exactly on
                 // their end positions.
-                _seasonPanels[_activeSeasonPanel].localPosition = new Vector3(Mathf.Lerp(_panelOffPos * pos, 0, EasingEquations.easeOutQuad(0, 1f, timer)), _seasonPanels[_activeSeasonPanel].localPosition.y, 0);
-                _seasonPanels[_lastActivePanel].localPosition = new Vector3(Mathf.Lerp(0, -(_panelOffPos * pos), EasingEquations.easeOutQuad(0, 1f, timer)), _seasonPanels[_lastActivePanel].localPosition.y, 0);
+                _seasonPanels[_activeSeasonPanel].localPosition = new Vector3(Mathf.Lerp(_panelOffPos * direction, 0, EasingEquations.easeOutQuad(0, 1f, timer)), _seasonPanels[_activeSeasonPanel].localPosition.y, 0);
+                _seasonPanels[_lastActivePanel].localPosition = new Vector3(Mathf.Lerp(0, -(_panelOffPos * direction), EasingEquations.easeOutQuad(0, 1f, timer)), _seasonPanels[_lastActivePanel].localPosition.y, 0);
 
                 if (timer < 1f)
                 {

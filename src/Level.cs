@@ -96,14 +96,14 @@ namespace CommandoX
 			_adUsedToRevive = false;
 			_levelStartTime = Time.time;
 
-            string b = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.name + " : " + SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.ActiveLevel.name;
+            string levelName = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.name + " : " + SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.ActiveLevel.name;
             int activeLevel = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel;
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            dictionary.Add("Environment ID", SavegameManager.Instance.userData.missionSelectionData.activeEnvironment);
-            dictionary.Add("Level ID", SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel);
-            dictionary.Add("Weapon used slot1", SavegameManager.Instance.userData.weaponData.weapons[WeaponSlots.slot1EquipedWeaponId].name);
-            dictionary.Add("Weapon used slot2", SavegameManager.Instance.userData.weaponData.weapons[WeaponSlots.slot2EquipedWeaponId].name);
-            AnalyticsEvent.LevelStart(b, activeLevel, dictionary);
+            Dictionary<string, object> eventData = new Dictionary<string, object>();
+            eventData.Add("Environment ID", SavegameManager.Instance.userData.missionSelectionData.activeEnvironment);
+            eventData.Add("Level ID", SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel);
+            eventData.Add("Weapon used slot1", SavegameManager.Instance.userData.weaponData.weapons[WeaponSlots.slot1EquipedWeaponId].name);
+            eventData.Add("Weapon used slot2", SavegameManager.Instance.userData.weaponData.weapons[WeaponSlots.slot2EquipedWeaponId].name);
+            AnalyticsEvent.LevelStart(levelName, activeLevel, eventData);
         }
 
 		private void Start()
@@ -240,17 +240,17 @@ namespace CommandoX
 			}
 
 
-            string b = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.name + " : " + SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.ActiveLevel.name;
+            string levelName = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.name + " : " + SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.ActiveLevel.name;
             int activeLevel = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel;
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            dictionary.Add("Environment ID", SavegameManager.Instance.userData.missionSelectionData.activeEnvironment);
-            dictionary.Add("Level ID", SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel);
-            dictionary.Add("Total Kills", EnemyHolder.Instance.DeadEnemyCount);
-            dictionary.Add("Objective 1 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(0));
-            dictionary.Add("Objective 2 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(1));
-            dictionary.Add("Objective 3 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(2));
-            dictionary.Add("Time Spent", Time.time - _levelStartTime);
-            AnalyticsEvent.LevelFail(b, activeLevel, dictionary);
+            Dictionary<string, object> eventData = new Dictionary<string, object>();
+            eventData.Add("Environment ID", SavegameManager.Instance.userData.missionSelectionData.activeEnvironment);
+            eventData.Add("Level ID", SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel);
+            eventData.Add("Total Kills", EnemyHolder.Instance.DeadEnemyCount);
+            eventData.Add("Objective 1 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(0));
+            eventData.Add("Objective 2 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(1));
+            eventData.Add("Objective 3 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(2));
+            eventData.Add("Time Spent", Time.time - _levelStartTime);
+            AnalyticsEvent.LevelFail(levelName, activeLevel, eventData);
 
 
             event_AfterMissionComplete.Invoke(false);
@@ -289,17 +289,17 @@ namespace CommandoX
 			}
 
 
-            string b = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.name + " : " + SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.ActiveLevel.name;
+            string levelName = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.name + " : " + SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.ActiveLevel.name;
             int activeLevel = SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel;
-            Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            dictionary.Add("Environment ID", SavegameManager.Instance.userData.missionSelectionData.activeEnvironment);
-            dictionary.Add("Level ID", SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel);
-            dictionary.Add("Total Kills", EnemyHolder.Instance.DeadEnemyCount);
-            dictionary.Add("Objective 1 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(0));
-            dictionary.Add("Objective 2 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(1));
-            dictionary.Add("Objective 3 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(2));
-            dictionary.Add("Time Spent", Time.time - _levelStartTime);
-            AnalyticsEvent.LevelComplete(b, activeLevel, dictionary);
+            Dictionary<string, object> eventData = new Dictionary<string, object>();
+            eventData.Add("Environment ID", SavegameManager.Instance.userData.missionSelectionData.activeEnvironment);
+            eventData.Add("Level ID", SavegameManager.Instance.userData.missionSelectionData.ActiveEnvironementData.activeLevel);
+            eventData.Add("Total Kills", EnemyHolder.Instance.DeadEnemyCount);
+            eventData.Add("Objective 1 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(0));
+            eventData.Add("Objective 2 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(1));
+            eventData.Add("Objective 3 Completed", HUDObjectivePanel.Instance.GetObjectiveStatus(2));
+            eventData.Add("Time Spent", Time.time - _levelStartTime);
+            AnalyticsEvent.LevelComplete(levelName, activeLevel, eventData);
 
 
             //Update active level id

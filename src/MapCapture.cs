@@ -55,7 +55,7 @@ namespace CommandoX
 
                 // The file name holds the scene, the camera's X/Z position and its orthographic
                 // size, so each tile shot can be placed again.
-                string timeStamp = SceneManager.GetActiveScene().name + "____X" + transform.position.x + "_Z" + transform.position.z + "_Size" + GetComponent<Camera>().orthographicSize;
+                string captureName = SceneManager.GetActiveScene().name + "____X" + transform.position.x + "_Z" + transform.position.z + "_Size" + GetComponent<Camera>().orthographicSize;
                 // The folder is made next to the Assets folder, which is the relative path the
                 // capture call below writes to.
                 string folderPath = Path.Combine(Application.dataPath, "../") + "/" + savePath;
@@ -63,8 +63,8 @@ namespace CommandoX
                 {
                     Directory.CreateDirectory(folderPath);
                 }
-                ScreenCapture.CaptureScreenshot(savePath + timeStamp + ".png", quality);
-                Debug.Log(timeStamp + " Saved!");
+                ScreenCapture.CaptureScreenshot(savePath + captureName + ".png", quality);
+                Debug.Log(captureName + " Saved!");
             }
         }
     }

@@ -19,7 +19,7 @@ namespace CommandoX
 		/// True means the timer sound has not yet been played during the current stay. It is set
 		/// back to true on every exit.
 		/// </summary>
-		private bool _inTrigger = true;
+		private bool _timerSoundPending = true;
 
 		private void Awake()
 		{
@@ -40,10 +40,10 @@ namespace CommandoX
 
 					Singleton<MissionFilledImageManager>.Instance.OnFilledImageTriggerStay(transform, _timer / _completionTime);
 
-                    if (_inTrigger)
+                    if (_timerSoundPending)
                     {
 						AkSoundEngine.PostEvent("Play_Timer", gameObject);
-						_inTrigger = false;
+						_timerSoundPending = false;
                     }
 
 					// Completion fires once. After this _timer stays at or below 0, so later stays
@@ -69,7 +69,7 @@ namespace CommandoX
 
 					Singleton<MissionFilledImageManager>.Instance.OnFilledImageTriggerActionComplete();
 				}
-				_inTrigger = true;
+				_timerSoundPending = true;
 			}
 		}
 	}

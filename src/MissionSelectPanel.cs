@@ -188,7 +188,7 @@ namespace CommandoX
 
 		}
 
-		IEnumerator SetActiveEnvironment(int environmentId, int pos = 1)
+		IEnumerator SetActiveEnvironment(int environmentId, int direction = 1)
 		{
 			// The two panels take turns, so the one sliding in is always the one not on screen.
 			int _lastActivePanel = _activeSeasonPanel;
@@ -203,47 +203,47 @@ namespace CommandoX
 
 			SetActiveEnvironmentDirect(environmentId);
 
-			// pos is 1 for the right button and -1 for the left; the incoming panel starts on that
+			// direction is 1 for the right button and -1 for the left; the incoming panel starts on that
 			// side and the outgoing one leaves toward the other.
-			_seasonPanels[_activeSeasonPanel].panel.localPosition = new Vector3(_panelOffPos * pos, _seasonPanels[_activeSeasonPanel].panel.localPosition.y, 0f);
+			_seasonPanels[_activeSeasonPanel].panel.localPosition = new Vector3(_panelOffPos * direction, _seasonPanels[_activeSeasonPanel].panel.localPosition.y, 0f);
 			_seasonPanels[_activeSeasonPanel].panel.gameObject.SetActive(true);
 
 			_leftButton.interactable = false;
 			_rightButton.interactable = false;
 
-			float timer1 = 0f;
-			bool continueLoop1 = true;
+			float panelTimer = 0f;
+			bool continuePanelLoop = true;
 
-			float timer2 = 0f;
-			bool continueLoop2 = true;
+			float titleBarTimer = 0f;
+			bool continueTitleBarLoop = true;
 
-			while (continueLoop1 || continueLoop2)
+			while (continuePanelLoop || continueTitleBarLoop)
 			{
-				if (continueLoop1)
+				if (continuePanelLoop)
 				{
-					continueLoop1 = false;
+					continuePanelLoop = false;
 					// Position is applied before the timer advances, so the frame with the timer
 					// at 1 still draws the panels at their final spots.
-					_seasonPanels[_activeSeasonPanel].panel.localPosition = new Vector3(Mathf.Lerp(_panelOffPos * pos, 0f, EasingEquations.easeOutQuad(0f, 1f, timer1)), _seasonPanels[_activeSeasonPanel].panel.localPosition.y, 0f);
-					_seasonPanels[_lastActivePanel].panel.localPosition = new Vector3(Mathf.Lerp(0f, -_panelOffPos * pos, EasingEquations.easeOutQuad(0f, 1f, timer1)), _seasonPanels[_lastActivePanel].panel.localPosition.y, 0f);
+					_seasonPanels[_activeSeasonPanel].panel.localPosition = new Vector3(Mathf.Lerp(_panelOffPos * direction, 0f, EasingEquations.easeOutQuad(0f, 1f, panelTimer)), _seasonPanels[_activeSeasonPanel].panel.localPosition.y, 0f);
+					_seasonPanels[_lastActivePanel].panel.localPosition = new Vector3(Mathf.Lerp(0f, -_panelOffPos * direction, EasingEquations.easeOutQuad(0f, 1f, panelTimer)), _seasonPanels[_lastActivePanel].panel.localPosition.y, 0f);
 
-					if (timer1 < 1f)
+					if (panelTimer < 1f)
 					{
-						timer1 += Time.unscaledDeltaTime * 2.5f;
-						timer1 = Mathf.Clamp01(timer1);
-						continueLoop1 = true;
+						panelTimer += Time.unscaledDeltaTime * 2.5f;
+						panelTimer = Mathf.Clamp01(panelTimer);
+						continuePanelLoop = true;
 					}
 				}
-				if (continueLoop2)
+				if (continueTitleBarLoop)
 				{
-					continueLoop2 = false;
-					_titleBar.localPosition = new Vector3(Mathf.Lerp(0f, -_titleBarWidth * 0.5f * pos, EasingEquations.easeOutQuad(0f, 1f, timer2)), _titleBar.localPosition.y, 0f);
+					continueTitleBarLoop = false;
+					_titleBar.localPosition = new Vector3(Mathf.Lerp(0f, -_titleBarWidth * 0.5f * direction, EasingEquations.easeOutQuad(0f, 1f, titleBarTimer)), _titleBar.localPosition.y, 0f);
 
-					if (timer2 < 1f)
+					if (titleBarTimer < 1f)
 					{
-						timer2 += Time.unscaledDeltaTime * 5f;
-						timer2 = Mathf.Clamp01(timer2);
-						continueLoop2 = true;
+						titleBarTimer += Time.unscaledDeltaTime * 5f;
+						titleBarTimer = Mathf.Clamp01(titleBarTimer);
+						continueTitleBarLoop = true;
 					}
 				}
 				// Both eases finish at about the same time only after the slower one does; the

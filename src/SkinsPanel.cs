@@ -26,12 +26,12 @@ namespace CommandoX
 
                 // The template is cloned for every skin and destroyed afterwards, so the template
                 // itself never appears in the grid.
-                GameObject weaponButtonObject = Instantiate(skinButtonOriginal.gameObject, skinButtonOriginal.transform.parent);
-                _skinButtons[i] = weaponButtonObject.GetComponent<SkinButton>();
+                GameObject skinButtonObject = Instantiate(skinButtonOriginal.gameObject, skinButtonOriginal.transform.parent);
+                _skinButtons[i] = skinButtonObject.GetComponent<SkinButton>();
                 // Copying i into a local makes each listener capture its own index instead of the
                 // loop variable's final value.
                 int buttonId = i;
-                weaponButtonObject.GetComponent<Button>().onClick.AddListener(() => _skinButtons[buttonId].Click(buttonId));
+                skinButtonObject.GetComponent<Button>().onClick.AddListener(() => _skinButtons[buttonId].Click(buttonId));
 
 
                 _skinButtons[i].SetSkinName(Singleton<SavegameManager>.Instance.userData.skinsData.skins[i].name);

@@ -26,8 +26,7 @@ namespace DortaTix
             {
                 // Scales to the reference resolution, clamps to ±10×max, then divides by 10, so
                 // each axis ends in [-max, max]. Example: 50 px on a 960-wide screen at 1920
-                // reference becomes 100, within ±30, giving 10 then capped at 3 only if larger;
-                // here 10 exceeds 3? No: 100 clamps to 30, giving 3.
+                // reference becomes 100, which clamps to 30 and gives 3.
                 _delta = new Vector2(
                     Mathf.Clamp(value.x * _screenReferenceResolution.x / Screen.width, -10 * _maxSwipeDelta, 10 * _maxSwipeDelta) * .1f,
                     Mathf.Clamp(value.y * _screenReferenceResolution.y / Screen.height, -10 * _maxSwipeDelta, 10 * _maxSwipeDelta) * .1f
