@@ -53,7 +53,7 @@ namespace CommandoX.Start
             var dialogs = Keep(new GameObject("DialogCanvas", typeof(RectTransform)).AddComponent<DialogCanvas>());
             Inspector.Set(dialogs, "_popupTextDialog", Dialog<PopupTextDialog>(dialogs.transform));
             Inspector.Set(dialogs, "_rateDialog", Dialog<RateDialog>(dialogs.transform));
-            Inspector.Fill(dialogs).gameObject.transform.GetChild(2).gameObject.SetActive(false);
+            Inspector.Fill(dialogs).transform.GetChild(2).gameObject.SetActive(false);
 
             var home = new GameObject("Home", typeof(RectTransform));
             Inspector.Fill(home.AddComponent<MenuBar>());

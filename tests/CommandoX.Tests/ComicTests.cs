@@ -23,11 +23,11 @@ namespace CommandoX.Tests
                 {
                     var panels = Child(comic.comicPagesContainer, typeof(ComicPage));
                     var dialogues = Child(comic.comicPageDialogusContainer, typeof(ComicPageDialogues));
-                    foreach (string x in new[] { "a", "b" })
+                    foreach (string letter in new[] { "a", "b" })
                     {
-                        Child(panels, typeof(CanvasGroup), typeof(ComicPagePanel), typeof(Text)).GetComponent<Text>().text = "P" + page + x;
+                        Child(panels, typeof(CanvasGroup), typeof(ComicPagePanel), typeof(Text)).GetComponent<Text>().text = "P" + page + letter;
                         var dialogue = Child(dialogues, typeof(ComicPageDialoguesPanel), typeof(Text));
-                        dialogue.GetComponent<Text>().text = "D" + page + x;
+                        dialogue.GetComponent<Text>().text = "D" + page + letter;
                         dialogue.GetComponent<ComicPageDialoguesPanel>().time = 1f;
                     }
                 }

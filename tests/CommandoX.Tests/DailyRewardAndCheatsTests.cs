@@ -116,7 +116,7 @@ namespace CommandoX.Tests
             Assert.Equal("DDDDC", Tiles());
             Assert.Empty(Engine.Exceptions);
         }
-    
+
         private static CheatsManager StartCheats(out CoverShooter.CharacterHealth player)
         {
             GameObject canvas = Engine.Prefab("CheatsCanvas", root => root.AddComponent<Canvas>());

@@ -99,7 +99,7 @@ namespace CommandoX.Tests
             Assert.Equal(300f, GameData.Instance.Salary);
             Assert.Empty(Engine.Exceptions);
         }
-    
+
         private static Toggle[] StartWithQualityOption()
         {
             var toggles = new Toggle[4];

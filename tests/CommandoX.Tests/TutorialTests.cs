@@ -13,7 +13,7 @@ namespace CommandoX.Tests
     public class TutorialTests : EngineTest, IDisposable
     {
         private LevelScene _level;
-        private TutorialAssistant _t;
+        private TutorialAssistant _assistant;
         private ReverseMask _mask;
         private CharacterHealth[] _targets;
         private GameObject _look;
@@ -48,19 +48,19 @@ namespace CommandoX.Tests
         {
             _level = LevelScene.Load(1, scene =>
             {
-                var t = _t = new GameObject("TutorialAssistant").AddComponent<TutorialAssistant>();
-                t.cameraManager = scene.Camera.GetComponent<CameraManager>();
-                t.inputController = scene.Input;
-                t.playerHealth = scene.Health;
-                Inspector.Fill(t).movementJoystick.AddComponent<MovementInput>();
-                t.aimJoystick.AddComponent<AimInput>();
+                var assistant = _assistant = new GameObject("TutorialAssistant").AddComponent<TutorialAssistant>();
+                assistant.cameraManager = scene.Camera.GetComponent<CameraManager>();
+                assistant.inputController = scene.Input;
+                assistant.playerHealth = scene.Health;
+                Inspector.Fill(assistant).movementJoystick.AddComponent<MovementInput>();
+                assistant.aimJoystick.AddComponent<AimInput>();
                 _look = new GameObject("LookArea", typeof(BodyLookInput));
                 _swipe = new GameObject("SwipeArea", typeof(SwipeInput), typeof(CameraSwipeInput));
-                foreach (Transform path in new[] { t.cutSceneNodesContainer1, t.cutSceneNodesContainer2 })
+                foreach (Transform path in new[] { assistant.cutSceneNodesContainer1, assistant.cutSceneNodesContainer2 })
                 {
                     Children<CutSceneNode>(path, 2)[1].transform.position = new Vector3(10f, 5f, 0f);
                 }
-                t.cameraLookAtTargets = new[] { t.transform, t.door.transform, t.enemyHealth.transform };
+                assistant.cameraLookAtTargets = new[] { assistant.transform, assistant.door.transform, assistant.enemyHealth.transform };
 
                 var reach = new GameObject("Reach").AddComponent<TriggerBasedObjective>();
                 var spot = Child<BoxCollider>(reach);
@@ -71,20 +71,20 @@ namespace CommandoX.Tests
                 _targets = Children<CharacterHealth>(shoot, 3);
                 Inspector.Set(Inspector.Set(Inspector.Set(shoot, "_targets", _targets), "_kills", 3), "_objectiveId", 1);
                 var kill = new GameObject("Enemy").AddComponent<KillParticularEnemyObjective>();
-                Inspector.Set(Inspector.Set(kill, "_enemy", t.enemyHealth), "_objectiveId", 2);
-                t.missionObjectives = new MissionObjective[] { reach, shoot, kill };
+                Inspector.Set(Inspector.Set(kill, "_enemy", assistant.enemyHealth), "_objectiveId", 2);
+                assistant.missionObjectives = new MissionObjective[] { reach, shoot, kill };
 
-                t.door.transform.position = Vector3.back * 15f;
+                assistant.door.transform.position = Vector3.back * 15f;
                 var gate = new GameObject("Gate").AddComponent<SlidingDoor>();
                 Inspector.Set(gate, "_openPosition", Vector3.up);
-                Inspector.Set(t.door, "_doors", new Door[] { gate });
+                Inspector.Set(assistant.door, "_doors", new Door[] { gate });
                 var doors = Inspector.Set(scene.Hud.AddComponent<DoorsManager>(), "_targetCamera", Camera.main);
                 Inspector.Fill(Inspector.Fill(doors).GetComponentInChildren<HUDFilledImage>());
-                t.barrel.gameObject.AddComponent<Barrel>();
-                t.cashBox.transform.position = Vector3.back * 25f;
-                t.cashBox.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                assistant.barrel.gameObject.AddComponent<Barrel>();
+                assistant.cashBox.transform.position = Vector3.back * 25f;
+                assistant.cashBox.gameObject.AddComponent<BoxCollider>().isTrigger = true;
                 Inspector.Fill(Inspector.Set(scene.Hud.AddComponent<HealthPack>(), "_characterHealth", scene.Health));
-                t.maskTargets = MaskCanvas(scene.Hud.transform, 7);
+                assistant.maskTargets = MaskCanvas(scene.Hud.transform, 7);
             });
         }
 
@@ -126,39 +126,39 @@ namespace CommandoX.Tests
         {
             Close("Welcome back Ace");
             Close("This is basic training");
-            Masks(_t.maskTargets[0]);
+            Masks(_assistant.maskTargets[0]);
             Close("Those are the objectives");
-            Masks(_t.maskTargets[1]);
+            Masks(_assistant.maskTargets[1]);
             Close("Next movement");
-            Drag(_t.movementJoystick, 30f);
+            Drag(_assistant.movementJoystick, 30f);
             Engine.Run(0.5f);
-            Assert.True(_t.movementJoystickAnimation.activeSelf);
-            Drag(_t.movementJoystick, 60f);
-            Until(() => !_t.movementJoystickAnimation.activeSelf && !_mask.IsVisible);
+            Assert.True(_assistant.movementJoystickAnimation.activeSelf);
+            Drag(_assistant.movementJoystick, 60f);
+            Until(() => !_assistant.movementJoystickAnimation.activeSelf && !_mask.IsVisible);
             _level.Player.transform.position = Vector3.back * 5f;
-            Until(() => !_t.movementJoystick.activeSelf);
+            Until(() => !_assistant.movementJoystick.activeSelf);
             Assert.Equal(Vector2.zero, _level.Input.MovementInput);
 
             Close("Next task is target practice");
             Close("Let's start with aiming");
-            Masks(_t.maskTargets[3]);
+            Masks(_assistant.maskTargets[3]);
             Drag(_look, 30f);
-            Until(() => _t.aimJoystick.activeSelf);
-            Masks(_t.maskTargets[4]);
+            Until(() => _assistant.aimJoystick.activeSelf);
+            Masks(_assistant.maskTargets[4]);
             Close("To shoot");
-            Drag(_t.aimJoystick, 80f);
-            Until(() => !_t.aimJoystickAnimation.activeSelf);
+            Drag(_assistant.aimJoystick, 80f);
+            Until(() => !_assistant.aimJoystickAnimation.activeSelf);
             Array.ForEach(_targets, target => target.Deal(1000f));
 
-            Until(() => PopupText == "Swipe to look around." && _t.cameraSwipeAnimation.activeSelf);
+            Until(() => PopupText == "Swipe to look around." && _assistant.cameraSwipeAnimation.activeSelf);
             Input.SetAxis("Mouse X", 1f);
             Drag(_swipe, 50f);
             Until(() => !Popup.IsVisible);
             Close("Interactable objects");
-            _level.Player.transform.position = _t.door.transform.position;
-            Until(() => _t.door.IsDoorOpen);
+            _level.Player.transform.position = _assistant.door.transform.position;
+            Until(() => _assistant.door.IsDoorOpen);
             Close("Over there is real enemy");
-            Masks(_t.maskTargets[5]);
+            Masks(_assistant.maskTargets[5]);
             UnityEngine.Object.FindObjectOfType<HealthPack>().ClickButton();
             Until(() => !_mask.IsVisible && !Popup.IsVisible);
         }
@@ -167,11 +167,11 @@ namespace CommandoX.Tests
         public void TheLessonStepsThroughOnThePlayersActionsAndPassesTheMission()
         {
             LoadTraining();
-            Drag(_t.movementJoystick, 60f);
+            Drag(_assistant.movementJoystick, 60f);
             Until(() => PopupText != "");
             Assert.Equal(new Vector3(10f, 5f, 0f), Camera.main.transform.position);
             Assert.Equal(Vector2.zero, _level.Input.MovementInput);
-            _t.movementJoystick.GetComponent<Joystick>().OnEndDrag(null);
+            _assistant.movementJoystick.GetComponent<Joystick>().OnEndDrag(null);
             Assert.Equal(45.5f, _level.Health.Health);
             PlayToHealing();
             Close("Go forward and kill the enemy");
@@ -180,22 +180,22 @@ namespace CommandoX.Tests
             Engine.Step();
             _level.Health.Deal(100f);
             Assert.Equal(45f, _level.Health.Health);
-            _t.enemyHealth.Deal(1000f);
+            _assistant.enemyHealth.Deal(1000f);
 
             Close("Some objects in the environment can be exploded");
-            Assert.True(_t.barrelArrow.activeSelf);
-            _t.barrel.Deal(1000f);
+            Assert.True(_assistant.barrelArrow.activeSelf);
+            _assistant.barrel.Deal(1000f);
             Close("There are many lootboxes");
-            _level.Player.transform.position = _t.cashBox.transform.position;
-            Until(() => !_t.cashBox);
+            _level.Player.transform.position = _assistant.cashBox.transform.position;
+            Until(() => !_assistant.cashBox);
             Assert.Equal(100, GameData.Instance.Salary, 2);
             Close("Congratulations Ace");
             Assert.Equal(Level.Status.Passed, _level.Level.MissionStatus);
             Assert.Equal(1100, GameData.Instance.Salary, 2);
             Assert.Equal(1, PlayerPrefs.GetInt("TutorialFirstRun"));
             Assert.True(MenuAssistant.continueMenuTutorial);
-            Masks(_t.maskTargets[6]);
-            Until(() => _t.homeClickLadyDialog.activeSelf);
+            Masks(_assistant.maskTargets[6]);
+            Until(() => _assistant.homeClickLadyDialog.activeSelf);
             Assert.Empty(Engine.Exceptions);
         }
 
@@ -276,7 +276,7 @@ namespace CommandoX.Tests
         {
             LoadTraining();
             Until(() => PopupText != "");
-            _t.enemyHealth.Deal(1000f);
+            _assistant.enemyHealth.Deal(1000f);
             _level.Health.Deal(15f);
             Engine.Step();
             _level.Health.Deal(100f);
@@ -290,7 +290,7 @@ namespace CommandoX.Tests
         public void WithoutAThirdObjectiveTheFightIsSkipped()
         {
             LoadTraining();
-            _t.missionObjectives[2] = null;
+            _assistant.missionObjectives[2] = null;
             PlayToHealing();
             Close("Some objects in the environment can be exploded");
             Assert.Empty(Engine.Exceptions);
@@ -301,14 +301,14 @@ namespace CommandoX.Tests
         {
             LoadHome();
             Engine.Step();
-            ReverseMaskTarget m = _home.maskTargets[1];
-            m.target.pivot = new Vector2(0f, 1f);
-            m.offset = new Vector2(20f, 20f);
-            m.upperSiblingTransform = _home.maskTargets[4].target;
-            _mask.ShowMask(m);
-            Assert.Equal(m.target.position + new Vector3(-10f, 10f, 0f), _mask.transform.position);
+            ReverseMaskTarget maskTarget = _home.maskTargets[1];
+            maskTarget.target.pivot = new Vector2(0f, 1f);
+            maskTarget.offset = new Vector2(20f, 20f);
+            maskTarget.upperSiblingTransform = _home.maskTargets[4].target;
+            _mask.ShowMask(maskTarget);
+            Assert.Equal(maskTarget.target.position + new Vector3(-10f, 10f, 0f), _mask.transform.position);
             Assert.Equal(new Vector2(120f, 120f), ((RectTransform)_mask.transform).sizeDelta);
-            Assert.Equal(m.upperSiblingTransform.GetSiblingIndex() + 1, _mask.transform.GetSiblingIndex());
+            Assert.Equal(maskTarget.upperSiblingTransform.GetSiblingIndex() + 1, _mask.transform.GetSiblingIndex());
             Engine.Run(1f);
             Assert.True(_mask.IsVisible);
             Assert.Equal(0.5f, ((Image[])Inspector.Get(_mask, "_maskImages"))[0].color.a, 3);
