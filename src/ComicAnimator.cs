@@ -32,7 +32,7 @@ namespace CommandoX
             _activePage = -1;
 
             // Starts fully black so the first page can fade in from black.
-            blackImage.color = new Color(0, 0, 0, 1f);
+            blackImage.color = Color.black;
         }
 
         private void Start()

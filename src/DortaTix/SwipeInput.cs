@@ -83,7 +83,7 @@ namespace DortaTix
 
         public void UpdateSwipeInputDragEnd()
         {
-            Delta = new Vector2(0, 0);
+            Delta = Vector2.zero;
         }
     }
 }
